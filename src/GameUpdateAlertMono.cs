@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class GameUpdateAlertMono : MonoBehaviour
+{
+    [SerializeField]
+    private UIPanel panel;
+
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+    public void ClickUpdate()
+    {
+        Application.OpenURL(GameInfo.GameUpdateUrl);
+    }
+
+    public static void Show()
+    {
+        GameObject obj = Resources.Load<GameObject>("Prefabs/Alert/GameUpdateAlert");
+        obj = GameObject.Instantiate(obj) as GameObject;
+        GameUpdateAlertMono script = obj.GetComponent<GameUpdateAlertMono>();
+
+        Vector3 temp = obj.transform.localScale;
+        obj.transform.parent = FindObjectOfType<UIRoot>().gameObject.transform;
+        temp.x = temp.y = temp.z = 1f;
+        obj.transform.localScale = temp;
+    }
+
+}
