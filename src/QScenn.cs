@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using LitJson;
-using Boomlagoon.JSON;
 using System.Text;
 using System;
 using System.Text.RegularExpressions;
@@ -424,9 +423,8 @@ public class PlayerInfo
 		{
 			if(userId==string.Empty)
 			{
-				// The same rule as UserName: the random token is not saved here, so call the
-				// setter to keep it fixed.
-				userId=PlayerPrefsUtils.GetString("UserId",PlayerPrefsUtils.getRandomToken());
+				// The random token is saved through the setter, so the device number stays fixed.
+				UserId=PlayerPrefsUtils.GetString("UserId",PlayerPrefsUtils.getRandomToken());
 			}
 			return userId;	
 		}

@@ -31,7 +31,10 @@ public class Server : MonoBehaviour
 	public delegate void QuerySingleGateInfoBack();
 	public delegate void GetProvinceBack (JsonData data);
 	private static Server instance;
+	[SerializeField]
 	private string ip = "http://zyds.nornero.cn";
+	[SerializeField]
+	private string provinceUrl = "http://int.dpool.sina.com.cn/iplookup/iplookup.php?format=json";
 	private string PhoneId;
 	private string checkkey = "CHECK_KEY_PLACEHOLDER";
 	public static Server Get{
@@ -719,6 +722,6 @@ public class Server : MonoBehaviour
 			string province = data["province"].ToString();
 			string city = data["city"].ToString();
 			print(province+" : "+city);
-		},"http://int.dpool.sina.com.cn/iplookup/iplookup.php?format=json"));
+		},provinceUrl));
 	}
 }

@@ -107,7 +107,7 @@ public class SignIn : MonoBehaviour
     void Awake()
     {
         // Awake runs before Start, so the listeners exist before the panel is first hidden.
-        waveIcon.GetComponent<TweenPosition>().AddOnFinished(onMoveTargetOver);
+        waveIcon.GetComponent<TweenPosition>().AddOnFinished(() => onMoveTargetOver());
         foreach (var tmpBtn in signBtns)
         {
             tmpBtn.AddComponent<UIEventListener>();
