@@ -3,5 +3,6 @@ public static class MenuMainScene
 {
 	public static void Register()
 	{
+		UnityEngine.EngineHost.RegisterScene("MenuMain", () => Build.Root());
 	}
 }
