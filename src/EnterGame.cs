@@ -95,6 +95,7 @@ public class EnterGame : MonoBehaviour {
 	
 	public void StartGame()
 	{
+		GameInfo.isActivity = false;
 		GameInfo.passID = gateId;
 		Instantiate(LoadingPrefab);
 		LoadingMono.LoadingSceneAsync(LoadingMono.SceneName.GameMain);

@@ -587,9 +587,7 @@ public class MailPanel : MonoBehaviour
 						mailSendTime = int.Parse(label.text);
 					}
 				}
-				// This ignore-all path sends 0, the same value the agree paths send, while the
-				// single ignore sends -1.
-				Server.Get.FeedBackEmail(null,friendId,mailType,mailSendTime,0);
+				Server.Get.FeedBackEmail(null,friendId,mailType,mailSendTime,-1);
 			}
 		}
 		friendMail.Clear();

@@ -39,6 +39,7 @@ public static class TestGame
 		Time.timeScale = 1;
 		Device.PayAnswersPaid = false;
 		GameInfo.passResult = GameInfo.GamePassResult.none;
+		GameInfo.isGuide = GameInfo.isGuiding = false;
 		GamePlayer.Launch(Url, PrefsFile);
 	}
 

@@ -37,7 +37,7 @@ public static class GamePlayer
 		return answer;
 	}
 
-	/// <summary>Each active object under a UIRoot that has a label (its text) or a sprite (its sprite name), indented by depth.</summary>
+	/// <summary>Each active object under a UIRoot that has a visible label (its text) or sprite (its sprite name), indented by depth.</summary>
 	public static string Show()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -54,6 +54,11 @@ public static class GamePlayer
 		UILabel label = t.GetComponent<UILabel>();
 		UISprite sprite = t.GetComponent<UISprite>();
 		string indent = new string(' ', depth * 2);
+		if ((label != null ? label.alpha : sprite != null ? sprite.alpha : 1f) <= 0f)
+		{
+			label = null;
+			sprite = null;
+		}
 		if (label != null)
 			sb.Append(indent).Append(t.name).Append(": ").Append(label.text.Replace("\n", "\\n")).Append('\n');
 		else if (sprite != null)
