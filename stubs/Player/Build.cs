@@ -46,6 +46,49 @@ public static class Build
 		return go;
 	}
 
+	/// <summary>A button with a text label child, as most of the game's buttons are.</summary>
+	public static GameObject TextButton(GameObject parent, string name, Component target, string method, string text = null)
+	{
+		GameObject go = Button(parent, name, target, method);
+		if (text != null)
+			Label(go, "Label", text);
+		return go;
+	}
+
+	/// <summary>A shadow holding a sheet whose tween (disabled) calls the method when it ends; answers the sheet.</summary>
+	public static GameObject Sheet<T>(GameObject parent, string shadow, string sheet, Component target, string method) where T : UITweener
+	{
+		GameObject go = Sprite(Sprite(parent, shadow, "shadow").gameObject, sheet, "sheet").gameObject;
+		Tween<T>(go, target, method);
+		return go;
+	}
+
+	/// <summary>The scale and alpha tweens an alert plays when it opens (left enabled, as in the editor), set as the script's ts and ta.</summary>
+	public static void OpenTweens(GameObject go, Component script)
+	{
+		TweenScale ts = go.AddComponent<TweenScale>();
+		ts.from = new Vector3(0.5f, 0.5f, 1f);
+		ts.duration = 0.2f;
+		TweenAlpha ta = go.AddComponent<TweenAlpha>();
+		ta.from = 0f;
+		ta.duration = 0.2f;
+		Set(script, "ts", ts);
+		Set(script, "ta", ta);
+	}
+
+	/// <summary>What a dialog prefab (story plot, guide) binds: its panel, a clickable background, the Live2D models "girl" and "boy", the typing label.</summary>
+	public static void DialogParts(GameObject go, Component script, string background)
+	{
+		Set(script, "panel", go.AddComponent<UIPanel>());
+		UISprite bg = Sprite(go, background, background, 720, 1280);
+		bg.gameObject.AddComponent<BoxCollider>();
+		Set(script, "bg", bg);
+		Set(script, "Canvas", new[] { Add<LAppModelProxy>(go, "girl"), Add<LAppModelProxy>(go, "boy") });
+		UILabel content = Label(go, "Content");
+		content.gameObject.AddComponent<TypewriterEffect>();
+		Set(script, "Content", content);
+	}
+
 	public static UIButtonMessage Message(GameObject go, Component target, string method)
 	{
 		UIButtonMessage msg = go.AddComponent<UIButtonMessage>();

@@ -192,15 +192,8 @@ public static class GameMainScene
 		GameObject go = Build.Go("MessageStore");
 		UIPanel panel = go.AddComponent<UIPanel>();
 		AlertStoreMono mono = go.AddComponent<AlertStoreMono>();
-		TweenScale ts = go.AddComponent<TweenScale>();
-		ts.from = new Vector3(0.1f, 0.1f, 1);
-		ts.duration = 0.2f;
-		TweenAlpha ta = go.AddComponent<TweenAlpha>();
-		ta.from = 0f;
-		ta.duration = 0.2f;
+		Build.OpenTweens(go, mono);
 		Build.Set(mono, "panel", panel);
-		Build.Set(mono, "ts", ts);
-		Build.Set(mono, "ta", ta);
 		Build.Set(mono, "icon", Build.Sprite(go, "Icon"));
 		Build.Label(go, "MsgLbl", "道具不足,购买3个?");
 		Build.Button(go, "buyBtn", mono, "ButtonClickMessage", "buy");
@@ -211,16 +204,8 @@ public static class GameMainScene
 	static Object GuideDialog()
 	{
 		GameObject go = Build.Go("GuideDialog");
-		UIPanel panel = go.AddComponent<UIPanel>();
 		GuideDialogMono mono = go.AddComponent<GuideDialogMono>();
-		Build.Set(mono, "panel", panel);
-		UISprite bg = Build.Sprite(go, "GuideBg", "guideBg", 720, 1280);
-		bg.gameObject.AddComponent<BoxCollider>();
-		Build.Set(mono, "bg", bg);
-		Build.Set(mono, "Canvas", new[] { Build.Add<LAppModelProxy>(go, "girl"), Build.Add<LAppModelProxy>(go, "boy") });
-		UILabel content = Build.Label(go, "Content");
-		content.gameObject.AddComponent<TypewriterEffect>();
-		Build.Set(mono, "Content", content);
+		Build.DialogParts(go, mono, "GuideBg");
 		Build.Set(mono, "SkipBtn", Build.Button(go, "SkipBtn", null, null, "skip").AddComponent<UIButton>());
 		return go;
 	}

@@ -15,25 +15,9 @@ public static class MenuMainScene
 		EngineHost.RegisterAsset("Sounds/party menu_ music", () => new AudioClip("party menu_ music"));
 	}
 
-	static GameObject Btn(GameObject parent, string name, Component target, string method, string text = null)
-	{
-		GameObject go = Build.Button(parent, name, target, method);
-		if (text != null)
-			Build.Label(go, "Label", text);
-		return go;
-	}
-
 	static GameObject At(GameObject go, float x, float y)
 	{
 		go.transform.localPosition = new Vector3(x, y, 0);
-		return go;
-	}
-
-	/// <summary>A shadow holding a sheet whose tween (disabled) calls the method when it ends; answers the sheet.</summary>
-	static GameObject Sheet<T>(GameObject parent, string shadow, string sheet, Component target, string method) where T : UITweener
-	{
-		GameObject go = Build.Sprite(Build.Sprite(parent, shadow, "shadow").gameObject, sheet, "sheet").gameObject;
-		Build.Tween<T>(go, target, method);
 		return go;
 	}
 
@@ -69,15 +53,8 @@ public static class MenuMainScene
 	{
 		GameObject go = Build.Go("DialogPlot");
 		DialogPlotMono mono = go.AddComponent<DialogPlotMono>();
-		Build.Set(mono, "panel", go.AddComponent<UIPanel>());
-		UISprite bg = Build.Sprite(go, "PlotBg", "plot_bg", 720, 1280);
-		bg.gameObject.AddComponent<BoxCollider>();
-		Build.Set(mono, "bg", bg);
-		Build.Set(mono, "Canvas", new[] { Build.Add<LAppModelProxy>(go, "girl"), Build.Add<LAppModelProxy>(go, "boy") });
-		UILabel content = Build.Label(go, "Content");
-		content.gameObject.AddComponent<TypewriterEffect>();
-		Build.Set(mono, "Content", content);
-		Build.Set(mono, "SkipBtn", Btn(go, "SkipBtn", mono, "OnBtnClick", "跳过").AddComponent<UIButton>());
+		Build.DialogParts(go, mono, "PlotBg");
+		Build.Set(mono, "SkipBtn", Build.TextButton(go, "SkipBtn", mono, "OnBtnClick", "跳过").AddComponent<UIButton>());
 		return go;
 	}
 
@@ -120,7 +97,7 @@ public static class MenuMainScene
 		Build.Sprite(go, "Icon");
 		Build.Label(go, "TypeName");
 		Build.Label(go, "TypeInfo");
-		GameObject btn = Btn(go, "BuyBtn", buy, "BuyItem");
+		GameObject btn = Build.TextButton(go, "BuyBtn", buy, "BuyItem");
 		foreach (string name in new[] { "Amount", "MoneyType", "Money", "ShopItemId", "ToolItemId" })
 			Build.Label(btn, name);
 		return go;
@@ -148,15 +125,15 @@ public static class MenuMainScene
 		Build.Set(head, "starNum", Build.Label(go, "StarNum"));
 		Build.Set(head, "physicalLbl", Build.Label(go, "EnergyNum"));
 		Build.Set(head, "leftTimeBar", Build.Label(go, "EnergyTime"));
-		Build.Set(head, "addEnergyBtn", Btn(go, "AddEnergyBtn", head, "OpenSentFullEnergy", "+").GetComponent<UISprite>());
-		GameObject sheet = Sheet<TweenPosition>(go, "SentFullEnergyPanel", "FullEnergySheet", head, "closeShadow");
+		Build.Set(head, "addEnergyBtn", Build.TextButton(go, "AddEnergyBtn", head, "OpenSentFullEnergy", "+").GetComponent<UISprite>());
+		GameObject sheet = Build.Sheet<TweenPosition>(go, "SentFullEnergyPanel", "FullEnergySheet", head, "closeShadow");
 		GameObject shadow = sheet.transform.parent.gameObject;
 		shadow.AddComponent<BoxCollider>();
 		Build.Message(shadow, head, "closeShadow");
 		head.SentFullEnergyPanel = shadow;
 		Build.Set(head, "setFullInfo", Build.Label(sheet, "FullInfo"));
-		Btn(sheet, "BuyEnergyBtn", head, "BuyEnergy", "补满体力");
-		Btn(sheet, "CloseFullEnergyBtn", head, "closeSetnFullEnergy", "关闭");
+		Build.TextButton(sheet, "BuyEnergyBtn", head, "BuyEnergy", "补满体力");
+		Build.TextButton(sheet, "CloseFullEnergyBtn", head, "closeSetnFullEnergy", "关闭");
 	}
 
 	static void Map(GameObject root)
@@ -186,22 +163,22 @@ public static class MenuMainScene
 	static void Gate(GameObject root)
 	{
 		GateInfo gate = Build.Add<GateInfo>(root, "GateInfo");
-		GameObject sheet = Sheet<TweenScale>(gate.gameObject, "GateShadow", "GateSheet", gate, "notifyFinishShadow");
+		GameObject sheet = Build.Sheet<TweenScale>(gate.gameObject, "GateShadow", "GateSheet", gate, "notifyFinishShadow");
 		gate.GateShadow = sheet.transform.parent.gameObject;
 		gate.gateInfo = Build.Label(sheet, "gateInfo").gameObject;
 		gate.Condition1 = Build.Go("Condition1", sheet);
 		Build.Label(gate.Condition1, "Text");
 		gate.Condition2 = Build.Go("Condition2", sheet);
 		Build.Label(gate.Condition2, "Text");
-		Btn(sheet, "StartGame", gate, "StartGame", "开始");
-		Btn(sheet, "ExitGateSelect", gate, "ExitGateSelect", "关闭");
+		Build.TextButton(sheet, "StartGame", gate, "StartGame", "开始");
+		Build.TextButton(sheet, "ExitGateSelect", gate, "ExitGateSelect", "关闭");
 	}
 
 	static void SignInBlock(GameObject root)
 	{
 		SignIn sign = Build.Add<SignIn>(root, "SignIn");
-		Btn(sign.gameObject, "OpenSignInBtn", sign, "OpenSignInPanle", "签到");
-		GameObject sheet = Sheet<TweenScale>(sign.gameObject, "SignInPanel", "SignInSheet", sign, "CloseShadow");
+		Build.TextButton(sign.gameObject, "OpenSignInBtn", sign, "OpenSignInPanle", "签到");
+		GameObject sheet = Build.Sheet<TweenScale>(sign.gameObject, "SignInPanel", "SignInSheet", sign, "CloseShadow");
 		sign.SignInPanel = sheet.transform.parent.gameObject;
 		GameObject[] days = new GameObject[30];
 		for (int i = 0; i < 30; i++)
@@ -212,10 +189,10 @@ public static class MenuMainScene
 		sign.signBtns = days;
 		sign.waveIcon = Build.Sprite(sheet, "waveIcon", "60016", 40, 40).gameObject;
 		Build.Tween<TweenPosition>(sign.waveIcon);
-		sign.SignBtn = Btn(sheet, "SignBtn", sign, "SignInToday", "签到");
-		sign.ReSignBtn = Btn(sheet, "ReSignBtn", sign, "ReSignIn", "补签");
-		sign.CloseSignBtn = Btn(sheet, "CloseSignBtn", null, null, "已签到");
-		Btn(sheet, "CloseSignInBtn", sign, "CloseSignInPanel", "关闭");
+		sign.SignBtn = Build.TextButton(sheet, "SignBtn", sign, "SignInToday", "签到");
+		sign.ReSignBtn = Build.TextButton(sheet, "ReSignBtn", sign, "ReSignIn", "补签");
+		sign.CloseSignBtn = Build.TextButton(sheet, "CloseSignBtn", null, null, "已签到");
+		Build.TextButton(sheet, "CloseSignInBtn", sign, "CloseSignInPanel", "关闭");
 	}
 
 	static void SoundBlock(GameObject root)
@@ -233,7 +210,7 @@ public static class MenuMainScene
 	{
 		GameObject go = Build.Go("Hub", root);
 		EnterGame hub = go.AddComponent<EnterGame>();
-		GameObject sheet = Sheet<TweenScale>(go, "ShopShadow", "ShopPanel", hub, "notifyFinishShadow");
+		GameObject sheet = Build.Sheet<TweenScale>(go, "ShopShadow", "ShopPanel", hub, "notifyFinishShadow");
 		hub.ShopShadow = sheet.transform.parent.gameObject;
 		Shop shop = sheet.AddComponent<Shop>();
 		Build.Set(shop, "goldLbl", Build.Label(sheet, "ShopGold"));
@@ -241,18 +218,18 @@ public static class MenuMainScene
 		shop.ToolGrid = Build.Add<UIGrid>(sheet, "ToolGrid").gameObject;
 		shop.RoleGrid = Build.Add<UIGrid>(sheet, "RoleGrid").gameObject;
 		shop.ShopConfigTable = Build.Data("Shop.csv");
-		Btn(sheet, "CloseShopBtn", hub, "CloseShop", "关闭");
+		Build.TextButton(sheet, "CloseShopBtn", hub, "CloseShop", "关闭");
 		hub.FriendPanel = MenuSocial.FriendPanel ?? Build.Sprite(go, "FriendPanel", "panel").gameObject;
 		hub.MyMailPanel = MenuSocial.MailPanel ?? Build.Sprite(go, "MailPanel", "panel").gameObject;
-		GameObject close = Btn(hub.FriendPanel, "CloseFriendBtn", hub, "CloseFriendPanel", "关闭");
+		GameObject close = Build.TextButton(hub.FriendPanel, "CloseFriendBtn", hub, "CloseFriendPanel", "关闭");
 		if (hub.FriendPanel.GetComponent<Friends>() != null)
 			Build.Message(close, hub.FriendPanel.GetComponent<Friends>(), "closeFriendPanel");
-		Btn(hub.MyMailPanel, "CloseMailBtn", hub, "CloseMailPanel", "关闭");
-		Btn(go, "ShopBtn", hub, "OpenShop", "商城");
-		Btn(go, "MailBtn", hub, "OpenMailPanel", "邮件");
-		Btn(go, "FriendBtn", hub, "OpenFriendPanel", "好友");
-		Btn(go, "PlayBtn", hub, "StartGame", "开始游戏");
-		Btn(go, "BackLoginBtn", hub, "BackLogin", "返回");
+		Build.TextButton(hub.MyMailPanel, "CloseMailBtn", hub, "CloseMailPanel", "关闭");
+		Build.TextButton(go, "ShopBtn", hub, "OpenShop", "商城");
+		Build.TextButton(go, "MailBtn", hub, "OpenMailPanel", "邮件");
+		Build.TextButton(go, "FriendBtn", hub, "OpenFriendPanel", "好友");
+		Build.TextButton(go, "PlayBtn", hub, "StartGame", "开始游戏");
+		Build.TextButton(go, "BackLoginBtn", hub, "BackLogin", "返回");
 	}
 
 	static void OldSelect(GameObject root)
@@ -299,7 +276,7 @@ public static class MenuMainScene
 	{
 		DialogCs dialog = Build.Add<DialogCs>(root, "StoryDialog");
 		GameObject go = dialog.gameObject;
-		Btn(go, "OpenDialogBtn", dialog, "OpenDialogPanel", "剧情");
+		Build.TextButton(go, "OpenDialogBtn", dialog, "OpenDialogPanel", "剧情");
 		dialog.DialogPanel = Build.Go("DialogPanel", go);
 		dialog.ScenerioPanel = Build.Sprite(dialog.DialogPanel, "ScenerioPanel", "dialog_bg", 720, 400).gameObject;
 		dialog.ScenerioPanel.AddComponent<BoxCollider>();
@@ -307,14 +284,14 @@ public static class MenuMainScene
 		dialog.RightRole = Role(dialog.ScenerioPanel, "RightRole");
 		dialog.typeWriteMsg = Build.Label(dialog.ScenerioPanel, "typeWriteMsg").gameObject;
 		dialog.typeWriteMsg.AddComponent<TypewriterEffect>();
-		Btn(dialog.ScenerioPanel, "SkipMsgBtn", dialog, "SkipMsg", "跳过");
+		Build.TextButton(dialog.ScenerioPanel, "SkipMsgBtn", dialog, "SkipMsg", "跳过");
 		dialog.TaskPanel = Build.Go("TaskPanel", dialog.DialogPanel);
 		GameObject sheet = Build.Sprite(dialog.TaskPanel, "TaskSheet", "sheet").gameObject;
 		Build.Tween<TweenScale>(sheet, dialog, "notifyFinishShadow");
 		Build.Label(sheet, "GateInfo");
 		Build.Label(sheet, "Target");
-		Btn(sheet, "CancleTaskBtn", dialog, "CancleTask", "取消");
-		Btn(sheet, "AccpetTaskBtn", dialog, "AccpetTask", "接受");
+		Build.TextButton(sheet, "CancleTaskBtn", dialog, "CancleTask", "取消");
+		Build.TextButton(sheet, "AccpetTaskBtn", dialog, "AccpetTask", "接受");
 		dialog.ScenerioTable = Build.Data("DialogScenario.csv");
 	}
 }

@@ -24,29 +24,14 @@ public static class MenuSocial
 		Mail(root);
 		ChallengeActivity challenge = Challenge(root);
 		IconManager icons = B.Add<IconManager>(root, "Icons");
-		icons.ActivityMenu = Btn(icons.gameObject, "ActivityMenu", challenge, "OpenChallengeActivityPanel", "活动");
+		icons.ActivityMenu = B.TextButton(icons.gameObject, "ActivityMenu", challenge, "OpenChallengeActivityPanel", "活动");
 		Activity(root);
-	}
-
-	static GameObject Btn(GameObject parent, string name, Component target, string method, string text)
-	{
-		GameObject go = B.Button(parent, name, target, method);
-		B.Label(go, "Label", text);
-		return go;
 	}
 
 	static void Labels(GameObject go, params string[] names)
 	{
 		foreach (string name in names)
 			B.Label(go, name);
-	}
-
-	/// <summary>A shadow holding a sheet whose tween (disabled) calls the method when it ends; answers the sheet.</summary>
-	static GameObject Sheet<T>(GameObject parent, string shadow, string sheet, Component target, string method) where T : UITweener
-	{
-		GameObject go = B.Sprite(B.Sprite(parent, shadow, "shadow").gameObject, sheet, "sheet").gameObject;
-		B.Tween<T>(go, target, method);
-		return go;
 	}
 
 	static GameObject Shadow(GameObject sheet)
@@ -62,13 +47,13 @@ public static class MenuSocial
 		B.Label(sheet, "AccountTip", "我的设备号：");
 		add.MyAccount = B.Label(sheet, "MyAccount").gameObject;
 		add.InputLabel = B.Label(sheet, "InputLabel").gameObject;
-		Btn(sheet, "FindBtn", add, "FindFriendByDeviceId", "查找");
+		B.TextButton(sheet, "FindBtn", add, "FindFriendByDeviceId", "查找");
 		add.findFriendSuccessful = B.Go("FindResult", sheet);
 		// The add button carries the labels AddFindedByFriendId reads from the object it is given.
-		Labels(Btn(add.findFriendSuccessful, "AddFoundBtn", add, "AddFindedByFriendId", "加为好友"),
+		Labels(B.TextButton(add.findFriendSuccessful, "AddFoundBtn", add, "AddFindedByFriendId", "加为好友"),
 			"Name", "LevelInfo", "StarNum", "Pvpweekpoint", "Pvppoint", "UserId", "SqlId");
 		add.findFriendFail = B.Label(sheet, "FindFail", "没有找到该玩家").gameObject;
-		B.Message(Btn(sheet, "CloseFindBtn", owner, close, "关闭"), add, "CloseAddFriendPanel");
+		B.Message(B.TextButton(sheet, "CloseFindBtn", owner, close, "关闭"), add, "CloseAddFriendPanel");
 	}
 
 	static void Friend(GameObject root)
@@ -76,9 +61,9 @@ public static class MenuSocial
 		GameObject panel = FriendPanel = B.Sprite(root, "FriendPanel", "panel").gameObject;
 		Friends friends = panel.AddComponent<Friends>();
 		friends.FriendList = B.Add<UIGrid>(panel, "FriendList").gameObject;
-		friends.delFriendButton = Btn(panel, "DelFriendBtn", friends, "openDelFriendConfirm", "删除好友");
-		Btn(panel, "OpenFindBtn", friends, "OpenFindFriendsPanel", "添加好友");
-		GameObject sheet = Sheet<TweenScale>(panel, "FindShadow", "FindSheet", friends, "CloseShadow");
+		friends.delFriendButton = B.TextButton(panel, "DelFriendBtn", friends, "openDelFriendConfirm", "删除好友");
+		B.TextButton(panel, "OpenFindBtn", friends, "OpenFindFriendsPanel", "添加好友");
+		GameObject sheet = B.Sheet<TweenScale>(panel, "FindShadow", "FindSheet", friends, "CloseShadow");
 		friends.addFriendsPanel = Shadow(sheet);
 		FindPart(sheet, friends, "CloseFindFriendsPanel");
 		NearByFriends near = sheet.AddComponent<NearByFriends>();
@@ -86,12 +71,12 @@ public static class MenuSocial
 		near.nearByListTable = B.Add<UITable>(sheet, "NearByTable").gameObject;
 		near.searchFlash = B.Label(sheet, "SearchFlash", "正在搜索附近的人…").gameObject;
 		near.notFindResult = B.Label(sheet, "NotFindResult", "附近没有找到玩家").gameObject;
-		Btn(sheet, "ReSearchBtn", near, "reGetNearByPeople", "重新搜索");
-		GameObject del = Sheet<TweenScale>(panel, "DelConfirmShadow", "DelConfirmSheet", friends, "CloseShadow");
+		B.TextButton(sheet, "ReSearchBtn", near, "reGetNearByPeople", "重新搜索");
+		GameObject del = B.Sheet<TweenScale>(panel, "DelConfirmShadow", "DelConfirmSheet", friends, "CloseShadow");
 		friends.delFriendConfirmPanel = Shadow(del);
 		B.Label(del, "Message");
-		Btn(del, "ConfirmDelBtn", friends, "DelFriend", "确定");
-		Btn(del, "CancelDelBtn", friends, "CancleDelFriend", "取消");
+		B.TextButton(del, "ConfirmDelBtn", friends, "DelFriend", "确定");
+		B.TextButton(del, "CancelDelBtn", friends, "CancleDelFriend", "取消");
 	}
 
 	/// <summary>A mail tab: the content with its grid and answer-all buttons, and the empty line; sets the panel's fields.</summary>
@@ -101,8 +86,8 @@ public static class MenuSocial
 		GameObject yes = B.Go(tab + "YesContent", go);
 		B.Set(mail, key + "YesContent", yes);
 		B.Set(mail, key + "ListGrid", B.Add<UIGrid>(yes, tab + "ListGrid").gameObject);
-		Btn(yes, "AgreeAll" + tab + "Btn", mail, "AgreeAll" + tab + "Request", "全部同意");
-		Btn(yes, "IgnoreAll" + tab + "Btn", mail, "Ignore" + all + tab + "Request", "全部忽略");
+		B.TextButton(yes, "AgreeAll" + tab + "Btn", mail, "AgreeAll" + tab + "Request", "全部同意");
+		B.TextButton(yes, "IgnoreAll" + tab + "Btn", mail, "Ignore" + all + tab + "Request", "全部忽略");
 		B.Set(mail, key + "NoContent", B.Label(go, tab + "NoContent", none).gameObject);
 	}
 
@@ -113,18 +98,18 @@ public static class MenuSocial
 		MailTab(mail, "friend", "Friend", "All", "暂无好友请求");
 		MailTab(mail, "energy", "Energy", "ALl", "暂无体力邮件");
 		MailTab(mail, "gate", "Gate", "ALl", "暂无关卡邮件");
-		Btn(panel, "OpenMailAddFriendBtn", mail, "OpenAddFriend", "添加好友");
-		GameObject sheet = Sheet<TweenScale>(panel, "MailFindShadow", "MailFindSheet", mail, "CloseShadow");
+		B.TextButton(panel, "OpenMailAddFriendBtn", mail, "OpenAddFriend", "添加好友");
+		GameObject sheet = B.Sheet<TweenScale>(panel, "MailFindShadow", "MailFindSheet", mail, "CloseShadow");
 		mail.addFriendsPanel = Shadow(sheet);
 		FindPart(sheet, mail, "CloseAddFriend");
-		Btn(panel, "OpenAskEnergyBtn", mail, "OpenAskForEnergy", "索要体力");
+		B.TextButton(panel, "OpenAskEnergyBtn", mail, "OpenAskForEnergy", "索要体力");
 		GameObject ask = mail.AskForEnergyPanel = B.Sprite(panel, "AskForEnergyPanel", "panel").gameObject;
 		AskforEnergy asker = ask.AddComponent<AskforEnergy>();
 		asker.FriendTable = B.Add<UITable>(ask, "FriendTable").gameObject;
 		asker.WaitForIt = B.Label(ask, "WaitForIt", "正在加载好友…").gameObject;
 		asker.NoFriend = B.Label(ask, "NoFriend", "还没有好友").gameObject;
-		Btn(ask, "SendAskBtn", asker, "sendEnergyRequest", "发送请求");
-		Btn(ask, "CloseAskBtn", mail, "CloseAskForEnergy", "关闭");
+		B.TextButton(ask, "SendAskBtn", asker, "sendEnergyRequest", "发送请求");
+		B.TextButton(ask, "CloseAskBtn", mail, "CloseAskForEnergy", "关闭");
 	}
 
 	static ChallengeActivity Challenge(GameObject root)
@@ -152,33 +137,33 @@ public static class MenuSocial
 		GameObject bottom = B.Sprite(menu, "MenuBottom", "sheet").gameObject;
 		B.Tween<TweenPosition>(bottom, ca, "notifyFinishShadow");
 		ca.MyFriendListContent = B.Add<UIGrid>(bottom, "MyFriendListContent").gameObject;
-		ca.TakeTheChallengeBtn = Btn(bottom, "EnterBtn", ca, "EnterMainContent", "进入活动");
-		Btn(bottom, "RulesBtn", ca, "OpenGameRule", "活动规则");
-		Btn(bottom, "InviteBtn", ca, "OpenAddFriend", "邀请好友");
-		Btn(bottom, "ExitChallengeBtn", ca, "ExitChallengeActivityPanel", "退出");
+		ca.TakeTheChallengeBtn = B.TextButton(bottom, "EnterBtn", ca, "EnterMainContent", "进入活动");
+		B.TextButton(bottom, "RulesBtn", ca, "OpenGameRule", "活动规则");
+		B.TextButton(bottom, "InviteBtn", ca, "OpenAddFriend", "邀请好友");
+		B.TextButton(bottom, "ExitChallengeBtn", ca, "ExitChallengeActivityPanel", "退出");
 
 		ca.MainContent = B.Go("MainContent", panel);
 		MainContent(ca.MainContent.AddComponent<ChallengeMainContent>(), ca);
 
-		GameObject rules = Sheet<TweenPosition>(panel, "DescribeContent", "DescribeSheet", ca, "CloseShadow");
+		GameObject rules = B.Sheet<TweenPosition>(panel, "DescribeContent", "DescribeSheet", ca, "CloseShadow");
 		ca.DescribeContent = Shadow(rules);
 		B.Label(rules, "RulesText", "用钥匙进入活动，闯过活动关卡赢取积分，积分可开宝箱。");
-		Btn(rules, "CloseRulesBtn", ca, "CloseGameRule", "关闭");
-		GameObject invite = Sheet<TweenScale>(panel, "ChallengeAddFriend", "ChallengeAddFriendSheet", ca, "CloseShadow");
+		B.TextButton(rules, "CloseRulesBtn", ca, "CloseGameRule", "关闭");
+		GameObject invite = B.Sheet<TweenScale>(panel, "ChallengeAddFriend", "ChallengeAddFriendSheet", ca, "CloseShadow");
 		ca.addFriendsPanel = Shadow(invite);
 		ca.addFriendsPanel.SetActive(false);
 		B.Label(invite, "InviteText", "邀请好友一起参加活动");
-		Btn(invite, "CloseInviteBtn", ca, "CloseAddFriend", "关闭");
-		GameObject alert = Sheet<TweenPosition>(panel, "AlertBuyKeyContent", "AlertBuyKeySheet", ca, "notifyFinishShadow");
+		B.TextButton(invite, "CloseInviteBtn", ca, "CloseAddFriend", "关闭");
+		GameObject alert = B.Sheet<TweenPosition>(panel, "AlertBuyKeyContent", "AlertBuyKeySheet", ca, "notifyFinishShadow");
 		ca.AlertBuyKeyContent = Shadow(alert);
 		B.Label(alert, "BuyKeyText", "钥匙不足，是否花费1元购买1把钥匙？");
-		Btn(alert, "BuyKeyBtn", ca, "BuyKey", "购买");
-		Btn(alert, "CloseBuyKeyBtn", ca, "CloseAlertBuyKey", "取消");
-		GameObject victory = Sheet<TweenPosition>(panel, "VictoryPanel", "VictorySheet", ca, "notifyFinishShadow");
+		B.TextButton(alert, "BuyKeyBtn", ca, "BuyKey", "购买");
+		B.TextButton(alert, "CloseBuyKeyBtn", ca, "CloseAlertBuyKey", "取消");
+		GameObject victory = B.Sheet<TweenPosition>(panel, "VictoryPanel", "VictorySheet", ca, "notifyFinishShadow");
 		ca.VictoryPanel = Shadow(victory);
 		B.Label(victory, "VictoryText", "恭喜通过全部活动关卡！");
 		Labels(victory, "ActivityPoint", "TotalPoint");
-		Btn(victory, "VictoryCloseBtn", ca, "CloseVictoryPanel", "确定");
+		B.TextButton(victory, "VictoryCloseBtn", ca, "CloseVictoryPanel", "确定");
 		return ca;
 	}
 
@@ -199,33 +184,33 @@ public static class MenuSocial
 		}
 		mc.WaveHero = B.Sprite(go, "WaveHero", "hero", 60, 90).gameObject;
 		mc.WaveHero.AddComponent<TweenPosition>().style = UITweener.Style.PingPong;
-		Btn(go, "ExitMainContentBtn", ca, "ExitMainContent", "返回");
-		GameObject sheet = Sheet<TweenScale>(go, "ChallengeGateShadow", "ChallengeGateSheet", mc, "notifyFinishShadow");
+		B.TextButton(go, "ExitMainContentBtn", ca, "ExitMainContent", "返回");
+		GameObject sheet = B.Sheet<TweenScale>(go, "ChallengeGateShadow", "ChallengeGateSheet", mc, "notifyFinishShadow");
 		mc.gatePanel = Shadow(sheet);
 		mc.gatePanel.SetActive(false);
 		mc.Title = B.Label(sheet, "Title").gameObject;
 		mc.Condition1 = B.Label(sheet, "Condition1").gameObject;
 		mc.Condition2 = B.Label(sheet, "Condition2").gameObject;
-		Btn(sheet, "StartChallengeBtn", mc, "StartChallenge", "开始挑战");
-		Btn(sheet, "CloseGateSelectBtn", mc, "CloseGateSelect", "关闭");
+		B.TextButton(sheet, "StartChallengeBtn", mc, "StartChallenge", "开始挑战");
+		B.TextButton(sheet, "CloseGateSelectBtn", mc, "CloseGateSelect", "关闭");
 	}
 
 	static void Activity(GameObject root)
 	{
 		MyActivity act = B.Add<MyActivity>(root, "MyActivity");
 		GameObject go = act.gameObject;
-		Btn(go, "StartLotteryBtn", act, "startLottery", "转盘抽奖");
-		Btn(go, "StartGiftBtn", act, "startGift", "超值礼包");
+		B.TextButton(go, "StartLotteryBtn", act, "startLottery", "转盘抽奖");
+		B.TextButton(go, "StartGiftBtn", act, "startGift", "超值礼包");
 		act.ActivityPanel = B.Sprite(go, "ActivityPanel", "shadow").gameObject;
 		act.LotteryContainer = B.Sprite(act.ActivityPanel, "LotteryContainer", "sheet").gameObject;
 		B.Tween<TweenScale>(act.LotteryContainer, act, "notifyFinishShadow");
 		B.Button(act.LotteryContainer, "Box", act, "clickLotteryBtn", "60130");
-		Btn(act.LotteryContainer, "ExitLotteryBtn", act, "exitLottery", "关闭");
+		B.TextButton(act.LotteryContainer, "ExitLotteryBtn", act, "exitLottery", "关闭");
 		act.GiftContainer = B.Sprite(act.ActivityPanel, "GiftContainer", "sheet").gameObject;
 		B.Tween<TweenScale>(act.GiftContainer, act, "notifyFinishShadow");
 		B.Label(act.GiftContainer, "GiftText", "望远镜x3，闹钟x3");
-		Btn(act.GiftContainer, "AcceptGiftBtn", act, "acceptGift", "购买");
-		Btn(act.GiftContainer, "ExitGiftBtn", act, "exitGift", "关闭");
+		B.TextButton(act.GiftContainer, "AcceptGiftBtn", act, "acceptGift", "购买");
+		B.TextButton(act.GiftContainer, "ExitGiftBtn", act, "exitGift", "关闭");
 	}
 
 	// ---- prefabs ----
@@ -237,7 +222,7 @@ public static class MenuSocial
 		go.AddComponent<BoxCollider>();
 		B.Sprite(go, "background", "60093");
 		Labels(go, "Rank", "UserName", "GameLevelInfo", "StarValue", "UserId", "SqlId");
-		Btn(B.Go("EnergyBox", go), "SendEnergy", null, null, "送体力");
+		B.TextButton(B.Go("EnergyBox", go), "SendEnergy", null, null, "送体力");
 		return go;
 	}
 
@@ -245,7 +230,7 @@ public static class MenuSocial
 	{
 		GameObject go = B.Sprite(null, "PeopleNearByItem", "60093").gameObject;
 		Labels(go, "UserName", "LevelInfo", "StarNum", "Pvpweekpoint", "Pvppoint", "UserId", "SqlId");
-		Btn(go, "AddFriend", null, null, "加为好友");
+		B.TextButton(go, "AddFriend", null, null, "加为好友");
 		return go;
 	}
 
@@ -258,8 +243,8 @@ public static class MenuSocial
 		B.Sprite(go, "TypeIcon");
 		Labels(go, "UserName", "MsgInfo", "LeftTime", "UserId", "MailType", "MailSendTime", "Value1", "Value2", "Value3", "Value4");
 		GameObject buttons = B.Go("Buttons", go);
-		item.AgreeBtn = Btn(buttons, "AgreeBtn", item, "ClickAgree", "同意");
-		item.IgnoreBtn = Btn(buttons, "IgnoreBtn", item, "clickIgnore", "忽略");
+		item.AgreeBtn = B.TextButton(buttons, "AgreeBtn", item, "ClickAgree", "同意");
+		item.IgnoreBtn = B.TextButton(buttons, "IgnoreBtn", item, "clickIgnore", "忽略");
 		item.AgreeResult = B.Label(go, "AgreeResult", "已同意").gameObject;
 		item.IgnoreResult = B.Label(go, "IgnoreResult", "已忽略").gameObject;
 		return go;
@@ -292,8 +277,8 @@ public static class MenuSocial
 		B.Sprite(go, "MsgBg", "msg_bg");
 		box.TitleObj = B.Label(go, "TitleObj").gameObject;
 		box.MsgObj = B.Label(go, "MsgObj").gameObject;
-		Btn(go, "ConfirmBtn", box, "Confirm", "确定");
-		Btn(go, "CancleBtn", box, "Cancle", "取消");
+		B.TextButton(go, "ConfirmBtn", box, "Confirm", "确定");
+		B.TextButton(go, "CancleBtn", box, "Cancle", "取消");
 		return go;
 	}
 }

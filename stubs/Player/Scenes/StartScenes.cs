@@ -67,15 +67,7 @@ public static class StartScenes
 			Build.Set(mono, "content", Build.Label(go, "Content"));
 			Build.Set(mono, "okTitle", Build.Label(Build.Button(go, "okBtn", mono, "ButtonClickMessage", "btn_ok"), "Label"));
 			Build.Set(mono, "canelTitle", Build.Label(Build.Button(go, "cancelBtn", mono, "ButtonClickMessage", "btn_cancel"), "Label"));
-			// Left enabled, as in the editor, so they play when the box opens.
-			TweenScale ts = go.AddComponent<TweenScale>();
-			ts.from = new Vector3(0.5f, 0.5f, 0.5f);
-			ts.duration = 0.2f;
-			TweenAlpha ta = go.AddComponent<TweenAlpha>();
-			ta.from = 0f;
-			ta.duration = 0.2f;
-			Build.Set(mono, "ts", ts);
-			Build.Set(mono, "ta", ta);
+			Build.OpenTweens(go, mono);
 			return go;
 		});
 
