@@ -332,6 +332,7 @@ public class SocialTests
 		Back(GameInfo.GamePassResult.success);
 		Assert.Equal(new object[] { null, "55001", "55003" }, new object[] { Find("EnterBtn"), Sprite("Gate2"), Sprite("Gate3") });
 		Assert.NotNull(Find("Gate2").GetComponent<UIButtonMessage>());
+		Assert.Equal("party menu_ music", Find("Sound").GetComponent<AudioSource>().clip.name);
 		PlayerInfo.Get.SetPassStar(105, 1);
 		PlayerInfo.Get.ActivityPoint = 45;
 		PlayerInfo.Get.ActivitySumCodes = 20;

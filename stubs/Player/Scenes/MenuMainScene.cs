@@ -106,12 +106,12 @@ public static class MenuMainScene
 	static void BuildScene()
 	{
 		GameObject root = Build.Root();
+		SoundBlock(root);
 		MenuSocial.Build(root);
 		HeadBar(root);
 		Map(root);
 		Gate(root);
 		SignInBlock(root);
-		SoundBlock(root);
 		Hub(root);
 		OldSelect(root);
 		Dialog(root);
