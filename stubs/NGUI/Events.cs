@@ -12,7 +12,6 @@ public class EventDelegate
 
 	public MonoBehaviour target;
 	public string methodName;
-	public bool oneShot;
 	Callback mCallback;
 
 	public EventDelegate() { }
@@ -53,7 +52,6 @@ public class EventDelegate
 		{
 			if (d == null) continue;
 			d.Execute();
-			if (d.oneShot) list.Remove(d);
 		}
 	}
 
@@ -68,23 +66,13 @@ public class EventDelegate
 	{
 		if (list != null && del != null && !list.Contains(del)) list.Add(del);
 	}
-
-	public static void Set(List<EventDelegate> list, Callback callback)
-	{
-		list.Clear();
-		Add(list, callback);
-	}
 }
 
 public class UIEventListener : MonoBehaviour
 {
 	public delegate void VoidDelegate(GameObject go);
-	public delegate void BoolDelegate(GameObject go, bool state);
-	public delegate void VectorDelegate(GameObject go, Vector2 delta);
 
-	public VoidDelegate onClick, onDragStart, onDragOut, onDragEnd;
-	public BoolDelegate onPress;
-	public VectorDelegate onDrag;
+	public VoidDelegate onClick, onDragOut;
 
 	public static UIEventListener Get(GameObject go)
 	{
@@ -94,26 +82,19 @@ public class UIEventListener : MonoBehaviour
 	}
 
 	void OnClick() { if (onClick != null) onClick(gameObject); }
-	void OnPress(bool pressed) { if (onPress != null) onPress(gameObject, pressed); }
-	void OnDragStart() { if (onDragStart != null) onDragStart(gameObject); }
-	void OnDrag(Vector2 delta) { if (onDrag != null) onDrag(gameObject, delta); }
 	void OnDragOut(GameObject dragged) { if (onDragOut != null) onDragOut(gameObject); }
-	void OnDragEnd() { if (onDragEnd != null) onDragEnd(gameObject); }
 }
 
 public class UIButtonMessage : MonoBehaviour
 {
 	public GameObject target;
 	public string functionName;
-	public bool includeChildren;
 
 	void OnClick()
 	{
 		if (!enabled || string.IsNullOrEmpty(functionName)) return;
 		GameObject go = target != null ? target : gameObject;
-		if (!includeChildren) { go.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver); return; }
-		foreach (Transform t in go.GetComponentsInChildren<Transform>())
-			t.gameObject.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
 	}
 }
 
@@ -123,7 +104,6 @@ public class UIButton : MonoBehaviour
 	public Color hover = new Color(225f / 255f, 200f / 255f, 150f / 255f, 1f);
 	public Color pressed = new Color(183f / 255f, 163f / 255f, 123f / 255f, 1f);
 	public Color disabledColor = new Color(0.5f, 0.5f, 0.5f, 1f);
-	public List<EventDelegate> onClick = new List<EventDelegate>();
 	[SerializeField] protected string mNormalSprite;
 
 	public string normalSprite
@@ -136,17 +116,4 @@ public class UIButton : MonoBehaviour
 			if (sp != null) sp.spriteName = value;
 		}
 	}
-
-	public bool isEnabled
-	{
-		get { Collider c = GetComponent<Collider>(); return enabled && (c == null || c.enabled); }
-		set
-		{
-			Collider c = GetComponent<Collider>();
-			if (c != null) c.enabled = value;
-			enabled = value;
-		}
-	}
-
-	void OnClick() { if (enabled) EventDelegate.Execute(onClick); }
 }

@@ -35,7 +35,6 @@ public class UIGrid : MonoBehaviour
 
 public class UITable : MonoBehaviour
 {
-	public int columns;
 	public bool repositionNow;
 
 	void Update() { if (repositionNow) Reposition(); }
@@ -59,9 +58,8 @@ public class UIScrollView : MonoBehaviour
 {
 	public delegate void OnDragNotification();
 
-	public OnDragNotification onDragStarted, onDragFinished, onStoppedMoving;
+	public OnDragNotification onDragStarted, onStoppedMoving;
 	public UIScrollBar verticalScrollBar;
-	public bool isDragging;
 
 	internal static List<UIScrollView> list = new List<UIScrollView>();
 	float mOrigin;
@@ -107,9 +105,8 @@ public class UIScrollView : MonoBehaviour
 
 	public void Press(bool down)
 	{
-		isDragging = down;
 		if (down) Fire(onDragStarted);
-		else { Fire(onDragFinished); Fire(onStoppedMoving); }
+		else Fire(onStoppedMoving);
 	}
 
 	public void Drag(float deltaY)
@@ -142,7 +139,6 @@ public class UIScrollView : MonoBehaviour
 public class UIScrollBar : MonoBehaviour
 {
 	[SerializeField] protected float mValue;
-	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	public float value
 	{
@@ -150,11 +146,9 @@ public class UIScrollBar : MonoBehaviour
 		set
 		{
 			float v = Math.Clamp(value, 0f, 1f);
-			bool changed = v != mValue;
 			mValue = v;
 			foreach (UIScrollView sv in UIScrollView.list.ToArray())
 				if (sv != null && sv.verticalScrollBar == this) sv.OnScrollBar(v);
-			if (changed) EventDelegate.Execute(onChange);
 		}
 	}
 }

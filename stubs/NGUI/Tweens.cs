@@ -13,19 +13,12 @@ public abstract class UITweener : MonoBehaviour
 	public float delay;
 	public float duration = 1f;
 	public bool ignoreTimeScale = true;
-	public int tweenGroup;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	float mFactor;
 	float mDirection = 1f;
 	bool mStarted;
 	float mWait;
-
-	public float tweenFactor
-	{
-		get { return mFactor; }
-		set { mFactor = Math.Clamp(value, 0f, 1f); }
-	}
 
 	protected void Update()
 	{
@@ -92,12 +85,6 @@ public abstract class UITweener : MonoBehaviour
 		enabled = true;
 	}
 
-	public void Toggle()
-	{
-		mDirection = -mDirection;
-		enabled = true;
-	}
-
 	public void ResetToBeginning()
 	{
 		mStarted = false;
@@ -105,10 +92,7 @@ public abstract class UITweener : MonoBehaviour
 		Sample(mFactor, false);
 	}
 
-	public void SetOnFinished(EventDelegate.Callback del) { EventDelegate.Set(onFinished, del); }
 	public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
-	public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished, del); }
-	public void RemoveOnFinished(EventDelegate del) { onFinished.Remove(del); }
 
 	public static T Begin<T>(GameObject go, float duration) where T : UITweener
 	{

@@ -97,7 +97,7 @@ public class UISprite : UIWidget
 public class UISpriteData
 {
 	public string name;
-	public int x, y, width, height;
+	public int width, height;
 }
 
 public class UIAtlas : MonoBehaviour

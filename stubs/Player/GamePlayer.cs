@@ -23,15 +23,22 @@ public static class GamePlayer
 		string answer = string.Empty;
 		if (words.Length == 0)
 			return answer;
-		switch (words[0])
+		try
 		{
-			case "show": answer = Show(); break;
-			case "click": answer = Click(words.Length > 1 ? words[1] : string.Empty); break;
-			case "type": answer = Type(words[1], words.Length > 2 ? words[2] : string.Empty); break;
-			case "drag": answer = Drag(words[1], float.Parse(words[2], CultureInfo.InvariantCulture)); break;
-			case "key": EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); break;
-			case "wait": EngineHost.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
-			default: answer = "unknown command: " + words[0] + "\n"; break;
+			switch (words[0])
+			{
+				case "show": answer = Show(); break;
+				case "click": answer = Click(words.Length > 1 ? words[1] : string.Empty); break;
+				case "type": answer = Type(words[1], words.Length > 2 ? words[2] : string.Empty); break;
+				case "drag": answer = Drag(words[1], float.Parse(words[2], CultureInfo.InvariantCulture)); break;
+				case "key": EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); break;
+				case "wait": EngineHost.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
+				default: answer = "unknown command: " + words[0] + "\n"; break;
+			}
+		}
+		catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+		{
+			return "cannot read: " + line.Trim() + "\n";
 		}
 		EngineHost.Step();
 		return answer;

@@ -188,7 +188,6 @@ namespace UnityEngine
                 foreach (Component c in g.components.ToArray()) if (type.IsInstanceOfType(c)) yield return c;
             }
         }
-        internal static IEnumerable<T> FindAll<T>() { foreach (Object o in FindAll(typeof(T))) yield return (T)(object)o; }
 
         internal static GameObject Find(string name)
         {
@@ -304,7 +303,7 @@ namespace UnityEngine
             try
             {
                 object r = pick.Invoke(b, args);
-                if (asCoroutine && r is IEnumerator e) StartCoroutine(b, e, name);
+                if (asCoroutine && r is IEnumerator e) StartCoroutine(b, e);
                 return r;
             }
             catch (TargetInvocationException ex) { LogException(ex.InnerException ?? ex); }
@@ -342,7 +341,7 @@ namespace UnityEngine
         }
 
         // ---- coroutines and Invoke ----
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
             if (owner.destroyed || owner.go.isAsset || !owner.go.activeInHierarchy)
@@ -350,7 +349,7 @@ namespace UnityEngine
                 Log("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!", LogType.Warning);
                 return null;
             }
-            Coroutine c = new Coroutine { owner = owner, routine = routine, method = method };
+            Coroutine c = new Coroutine { owner = owner, routine = routine };
             coroutines.Add(c);
             Resume(c);
             return c;
@@ -372,7 +371,7 @@ namespace UnityEngine
                     return;
                 }
                 object w = c.routine.Current;
-                if (w is IEnumerator inner) w = StartCoroutine(c.owner, inner, null);
+                if (w is IEnumerator inner) w = StartCoroutine(c.owner, inner);
                 if (w is Coroutine co && co.done) continue;
                 c.wait = w;
                 c.waitFrame = w is WaitForEndOfFrame ? 0 : Time.frameCount;
@@ -420,7 +419,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject src, Transform parent, Dictionary<object, object> map, List<Component> pairs)
         {
-            GameObject g = new GameObject(src.name) { tag = src.tag, layer = src.layer, isStatic = src.isStatic, self = src.self };
+            GameObject g = new GameObject(src.name) { tag = src.tag, isStatic = src.isStatic, self = src.self };
             Transform st = src.transform, t = g.transform;
             t.lpos = st.lpos; t.lrot = st.lrot; t.lscale = st.lscale;
             t.parentT = parent;

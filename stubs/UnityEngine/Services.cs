@@ -12,12 +12,8 @@ namespace UnityEngine
     {
         static string Text(object m) { return m == null ? "Null" : m.ToString(); }
         public static void Log(object message) { EngineHost.Log(Text(message), LogType.Log); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { EngineHost.Log(Text(message), LogType.Warning); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { EngineHost.Log(Text(message), LogType.Error); }
-        public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogException(Exception exception) { EngineHost.LogException(exception); }
     }
 
     public static class PlayerPrefs
@@ -79,40 +75,32 @@ namespace UnityEngine
     }
 
     // Does the whole GET in the constructor; isDone is true at once.
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-        public string url { get; private set; }
         public bool isDone { get; private set; }
         public string error { get; private set; }
         public string text { get; private set; } = string.Empty;
-        public byte[] bytes { get; private set; } = new byte[0];
-        public float progress { get { return 1f; } }
 
         public WWW(string url)
         {
-            this.url = url;
             try
             {
                 using (HttpResponseMessage r = client.GetAsync(url).GetAwaiter().GetResult())
                 {
                     byte[] body = r.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
-                    if ((int)r.StatusCode == 200) { bytes = body; text = Encoding.UTF8.GetString(body); }
+                    if ((int)r.StatusCode == 200) text = Encoding.UTF8.GetString(body);
                     else error = (int)r.StatusCode + " " + r.ReasonPhrase;
                 }
             }
             catch (Exception e) { error = e.InnerException != null ? e.InnerException.Message : e.Message; }
             isDone = true;
         }
-        public void Dispose() { }
     }
 
     public static class Application
     {
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static string loadedLevelName { get { return EngineHost.CurrentScene; } }
         public static void LoadLevel(string name) { EngineHost.RequestLevel(name); }
         public static AsyncOperation LoadLevelAsync(string name) { return EngineHost.RequestLevel(name); }
         public static void OpenURL(string url) { EngineHost.OpenedUrls.Add(url); Debug.Log("OpenURL " + url); }
@@ -125,7 +113,6 @@ namespace UnityEngine
         public static Object Load(string path) { return EngineHost.LoadAsset(path, null); }
         public static Object Load(string path, Type systemTypeInstance) { return EngineHost.LoadAsset(path, systemTypeInstance); }
         public static T Load<T>(string path) where T : Object { return (T)EngineHost.LoadAsset(path, typeof(T)); }
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
     }
 
     public static class Input
@@ -135,11 +122,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get { return 1280; } }
-        public static int height { get { return 720; } }
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+        public static int sleepTimeout { get; set; }
     }
-    public sealed class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
     public static class Handheld { public static void Vibrate() { EngineHost.VibrateCount++; } }
 
@@ -148,7 +132,6 @@ namespace UnityEngine
         readonly string content;
         public TextAsset(string text) { content = text ?? ""; }
         public string text { get { return content; } }
-        public byte[] bytes { get { return Encoding.UTF8.GetBytes(content); } }
         public override string ToString() { return content; }
     }
 
@@ -156,23 +139,18 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public AudioClip(string name) { objName = name; }
-        public float length { get { return 0f; } }
     }
 
     public sealed class AudioSource : Behaviour
     {
         [SerializeField] AudioClip m_Clip;
         [SerializeField] bool m_Mute, m_Loop;
-        [SerializeField] float m_Volume = 1f;
         public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public bool mute { get { return m_Mute; } set { m_Mute = value; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-        public float volume { get { return m_Volume; } set { m_Volume = value; } }
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
     public sealed class ParticleSystem : Component
@@ -190,13 +168,12 @@ namespace UnityEngine
 
     public sealed class BoxCollider : Collider
     {
-        [SerializeField] Vector3 m_Size = Vector3.one, m_Center;
+        [SerializeField] Vector3 m_Size = Vector3.one;
         public Vector3 size { get { return m_Size; } set { m_Size = value; } }
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
     }
 
     // Calls go to EngineHost.Device(className, method, args), the device stand-in the player installs.
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         internal readonly string className;
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
@@ -204,14 +181,12 @@ namespace UnityEngine
         object Device(string method, object[] args) { var d = EngineHost.Device; return d == null ? null : d(className, method, args); }
         public void Call(string methodName, params object[] args) { Device(methodName, args); }
         public T Call<T>(string methodName, params object[] args) { return Cast<T>(Device(methodName, args)); }
-        public void CallStatic(string methodName, params object[] args) { Device(methodName, args); }
         public T CallStatic<T>(string methodName, params object[] args)
         {
             object r = Device(methodName, args);
             if (r == null && typeof(T) == typeof(AndroidJavaObject)) r = new AndroidJavaObject(className);
             return Cast<T>(r);
         }
-        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
