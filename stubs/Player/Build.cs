@@ -27,6 +27,13 @@ public static class Build
 		return label;
 	}
 
+	/// <summary>Empty labels under the object, which the scripts fill and read back by name.</summary>
+	public static void Labels(GameObject parent, params string[] names)
+	{
+		foreach (string name in names)
+			Label(parent, name);
+	}
+
 	public static UISprite Sprite(GameObject parent, string name, string sprite = "", int width = 100, int height = 100)
 	{
 		UISprite sp = Add<UISprite>(parent, name);

@@ -98,8 +98,7 @@ public static class MenuMainScene
 		Build.Label(go, "TypeName");
 		Build.Label(go, "TypeInfo");
 		GameObject btn = Build.TextButton(go, "BuyBtn", buy, "BuyItem");
-		foreach (string name in new[] { "Amount", "MoneyType", "Money", "ShopItemId", "ToolItemId" })
-			Build.Label(btn, name);
+		Build.Labels(btn, "Amount", "MoneyType", "Money", "ShopItemId", "ToolItemId");
 		return go;
 	}
 

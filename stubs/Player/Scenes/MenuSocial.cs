@@ -28,12 +28,6 @@ public static class MenuSocial
 		Activity(root);
 	}
 
-	static void Labels(GameObject go, params string[] names)
-	{
-		foreach (string name in names)
-			B.Label(go, name);
-	}
-
 	static GameObject Shadow(GameObject sheet)
 	{
 		return sheet.transform.parent.gameObject;
@@ -50,7 +44,7 @@ public static class MenuSocial
 		B.TextButton(sheet, "FindBtn", add, "FindFriendByDeviceId", "查找");
 		add.findFriendSuccessful = B.Go("FindResult", sheet);
 		// The add button carries the labels AddFindedByFriendId reads from the object it is given.
-		Labels(B.TextButton(add.findFriendSuccessful, "AddFoundBtn", add, "AddFindedByFriendId", "加为好友"),
+		B.Labels(B.TextButton(add.findFriendSuccessful, "AddFoundBtn", add, "AddFindedByFriendId", "加为好友"),
 			"Name", "LevelInfo", "StarNum", "Pvpweekpoint", "Pvppoint", "UserId", "SqlId");
 		add.findFriendFail = B.Label(sheet, "FindFail", "没有找到该玩家").gameObject;
 		B.Message(B.TextButton(sheet, "CloseFindBtn", owner, close, "关闭"), add, "CloseAddFriendPanel");
@@ -162,7 +156,7 @@ public static class MenuSocial
 		GameObject victory = B.Sheet<TweenPosition>(panel, "VictoryPanel", "VictorySheet", ca, "notifyFinishShadow");
 		ca.VictoryPanel = Shadow(victory);
 		B.Label(victory, "VictoryText", "恭喜通过全部活动关卡！");
-		Labels(victory, "ActivityPoint", "TotalPoint");
+		B.Labels(victory, "ActivityPoint", "TotalPoint");
 		B.TextButton(victory, "VictoryCloseBtn", ca, "CloseVictoryPanel", "确定");
 		return ca;
 	}
@@ -221,7 +215,7 @@ public static class MenuSocial
 		GameObject go = B.Go("FriendItem");
 		go.AddComponent<BoxCollider>();
 		B.Sprite(go, "background", "60093");
-		Labels(go, "Rank", "UserName", "GameLevelInfo", "StarValue", "UserId", "SqlId");
+		B.Labels(go, "Rank", "UserName", "GameLevelInfo", "StarValue", "UserId", "SqlId");
 		B.TextButton(B.Go("EnergyBox", go), "SendEnergy", null, null, "送体力");
 		return go;
 	}
@@ -229,7 +223,7 @@ public static class MenuSocial
 	static GameObject NearByItem()
 	{
 		GameObject go = B.Sprite(null, "PeopleNearByItem", "60093").gameObject;
-		Labels(go, "UserName", "LevelInfo", "StarNum", "Pvpweekpoint", "Pvppoint", "UserId", "SqlId");
+		B.Labels(go, "UserName", "LevelInfo", "StarNum", "Pvpweekpoint", "Pvppoint", "UserId", "SqlId");
 		B.TextButton(go, "AddFriend", null, null, "加为好友");
 		return go;
 	}
@@ -241,7 +235,7 @@ public static class MenuSocial
 		MailItem item = go.AddComponent<MailItem>();
 		B.Sprite(go, "Icon");
 		B.Sprite(go, "TypeIcon");
-		Labels(go, "UserName", "MsgInfo", "LeftTime", "UserId", "MailType", "MailSendTime", "Value1", "Value2", "Value3", "Value4");
+		B.Labels(go, "UserName", "MsgInfo", "LeftTime", "UserId", "MailType", "MailSendTime", "Value1", "Value2", "Value3", "Value4");
 		GameObject buttons = B.Go("Buttons", go);
 		item.AgreeBtn = B.TextButton(buttons, "AgreeBtn", item, "ClickAgree", "同意");
 		item.IgnoreBtn = B.TextButton(buttons, "IgnoreBtn", item, "clickIgnore", "忽略");
@@ -255,7 +249,7 @@ public static class MenuSocial
 		GameObject go = B.Sprite(null, "AskForEnergyItem", "60093").gameObject;
 		go.AddComponent<BoxCollider>();
 		AskForEnergyItem item = go.AddComponent<AskForEnergyItem>();
-		Labels(go, "Name", "Id", "SqlId");
+		B.Labels(go, "Name", "Id", "SqlId");
 		item.selectState = B.Sprite(go, "selectState", "60014").gameObject;
 		item.selectState.SetActive(false);
 		return go;
@@ -265,7 +259,7 @@ public static class MenuSocial
 	{
 		GameObject go = B.Go("ChallengeItem");
 		B.Sprite(go, "Bg", "60246");
-		Labels(go, "Rank", "Name", "Point");
+		B.Labels(go, "Rank", "Name", "Point");
 		return go;
 	}
 
