@@ -74,9 +74,9 @@ public class BuyThing:MonoBehaviour {
 			toolItemId=string.Empty;
 			return;
 		}
-		Server.Get.UpdateGoldNums(null,PlayerInfo.Get.GlodNum,PlayerInfo.Get.TotalSignInDays);
 		if (PlayerInfo.Get.GlodNum >= price) {
 			PlayerInfo.Get.GlodNum-=price;
+			Server.Get.UpdateGoldNums(null,PlayerInfo.Get.GlodNum,PlayerInfo.Get.TotalSignInDays);
 			if(toolItemId.Equals("75001")){
 				PlayerInfo.Get.EyeNum+=amount;
 				Server.Get.SyncTool(SyncToolBack,"75001",PlayerInfo.Get.EyeNum);

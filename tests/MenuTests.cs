@@ -222,6 +222,7 @@ public class MenuShopTests
 		Assert.Equal("70", Text("ShopGold"));
 		Assert.Contains("成功购买！", Show());
 		Assert.Equal(eye + 3, TestGame.Server.Find(PlayerInfo.Get.UserId).Tools["75001"]);
+		Assert.Equal(70, TestGame.Server.Find(PlayerInfo.Get.UserId).Money);
 
 		PlayerInfo.Get.GlodNum = 10;
 		Assert.Contains("金币不足，请购买金币！", Do("click " + tool + "/BuyBtn", "show"));
