@@ -159,6 +159,7 @@ public class UIMessageController : MonoBehaviour
                     {
                         PlayerInfo.Get.CleanNum--;
                         MapController.Get.WaterfallSp.Hide();
+                        GameControllerScene.Get.updateProp();
                         Server.Get.SyncTool(delegate (bool result) { }, "75003", PlayerInfo.Get.CleanNum);
                     }
                     else {
