@@ -32,12 +32,14 @@ static class Level
 	public static IEnumerable<ZoneInfo> Zones { get { return Get<Dictionary<string, ZoneInfo>>(Map, "zoneList").Values; } }
 	public static bool Is(ZoneInfo z, GAME_DATA_ARRAY t) { return Array.IndexOf(z.elementData.elementTypes, t) >= 0; }
 	public static bool IsTask(ZoneInfo z) { return Ctl.CurrentTasks.Any(t => t != GAME_DATA_ARRAY.none && Is(z, t)); }
-	public static ZoneInfo Piece(GAME_DATA_ARRAY t) { return Zones.First(z => Is(z, t)); }
+	public static ZoneInfo Piece(GAME_DATA_ARRAY t) { return Zones.Where(z => Is(z, t)).OrderBy(Flat).First(); }
+	/// <summary>A new piece stays at scale zero, unseen and out of reach, until it grows in.</summary>
+	public static bool Flat(ZoneInfo z) { return z.transform.localScale.x == 0f; }
 	public static int Count(GAME_DATA_ARRAY t) { return Zones.Count(z => Is(z, t)); }
 
 	/// <summary>An ordinary piece that no task asks for and no blast has blackened.</summary>
 	public static bool Plain(ZoneInfo z) { return !IsTask(z) && !z.unWillRefresh && !z.elementData.elementTypes.Intersect(GameDataArray.GameTypes).Any(); }
-	public static ZoneInfo Other() { return Zones.First(Plain); }
+	public static ZoneInfo Other() { return Zones.Where(Plain).OrderBy(Flat).First(); }
 
 	/// <summary>Swaps a one-cell plain piece for the element, as if the board had drawn it there.</summary>
 	public static ZoneInfo Put(int elementID)
@@ -47,7 +49,7 @@ static class Level
 		return (ZoneInfo)Call("createElement", QGameDataMgr.Get.FindGameElement(elementID), old.cellRect.Top, old.cellRect.Left, false);
 	}
 
-	public static void Tap(ZoneInfo z) { Do("click " + z.Name); }
+	public static void Tap(ZoneInfo z) { while (Flat(z)) Do("wait 0.1"); Do("click " + z.Name); }
 
 	/// <summary>Taps task pieces until the level is won, waiting out each new task's help.</summary>
 	public static void Win(int leave = 0)
@@ -185,6 +187,7 @@ public class LevelPlayTests
 		Do("click CleanBtn", "wait 1");
 		Assert.False(Level.Active("Map/Waterfall"));
 		Assert.Equal(1, PlayerInfo.Get.CleanNum);
+		Assert.Equal("1", Text("CleanNum"));
 		Assert.Equal(new[] { 1, 1, 1 }, new[] { "75001", "75002", "75003" }.Select(id => Level.Me.Tools[id]));
 	}
 

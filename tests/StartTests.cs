@@ -67,6 +67,8 @@ public class StartTests
 		Assert.DoesNotContain("Shadow", TestGame.Do("click BackBtn", "show"));
 		TestGame.Do("click SettingBtn", "wait 1");
 		Assert.Equal(Vector3.zero, TestGame.Find("AboutBtn").transform.localScale);
+		Assert.DoesNotContain("ChooseHeroBtn", TestGame.Do("show"));
+		Assert.Equal("nothing to click: ChooseHeroBtn\n", TestGame.Do("click ChooseHeroBtn"));
 		TestGame.Do("click StartBtn", "wait 0.5");
 		Assert.Equal("Loading", EngineHost.CurrentScene);
 		string tip = TestGame.Text("HelpTip");
@@ -120,7 +122,7 @@ public class StartTests
 		TestGame.Do("wait 3");
 		Player me = Me, friend;
 		string friendId = Guid.NewGuid().ToString("N");
-		new WWW(TestGame.Url + "findsister/index.php?command=1&id=" + friendId + "&nickname=F");
+		new WWW(TestGame.Url + "?command=1&id=" + friendId + "&nickname=F");
 		friend = TestGame.Server.Find(friendId);
 		me.Money = 100;
 		bool? bought = null;

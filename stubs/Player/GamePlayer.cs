@@ -44,7 +44,7 @@ public static class GamePlayer
 		return answer;
 	}
 
-	/// <summary>Each active object under a UIRoot that has a visible label (its text) or sprite (its sprite name), indented by depth.</summary>
+	/// <summary>Each active object under a UIRoot, not scaled to zero, that has a visible label (its text) or sprite (its sprite name), indented by depth.</summary>
 	public static string Show()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -56,7 +56,7 @@ public static class GamePlayer
 
 	static void Print(Transform t, int depth, StringBuilder sb)
 	{
-		if (!t.gameObject.activeSelf)
+		if (!t.gameObject.activeSelf || Flat(t))
 			return;
 		UILabel label = t.GetComponent<UILabel>();
 		UISprite sprite = t.GetComponent<UISprite>();
@@ -96,13 +96,22 @@ public static class GamePlayer
 		return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
 	}
 
-	/// <summary>The first active match with an enabled collider gets OnClick, as NGUI's camera sends it.</summary>
+	/// <summary>Scaled to zero, itself or by a parent: nothing of it is drawn and the camera cannot hit it.</summary>
+	static bool Flat(Transform t)
+	{
+		for (; t != null; t = t.parent)
+			if (t.localScale.x == 0f || t.localScale.y == 0f)
+				return true;
+		return false;
+	}
+
+	/// <summary>The first active match, not scaled to zero, with an enabled collider gets OnClick, as NGUI's camera sends it.</summary>
 	public static string Click(string name)
 	{
 		foreach (GameObject go in FindAll(name))
 		{
 			Collider box = go.GetComponent<Collider>();
-			if (box != null && box.enabled)
+			if (box != null && box.enabled && !Flat(go.transform))
 			{
 				go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 				return string.Empty;
