@@ -15,7 +15,7 @@ public class SocialTests
 	static readonly StandInServer Stand = TestGame.Server;
 	static Player Me { get { return Stand.Find(PlayerInfo.Get.UserId); } }
 
-	static string Call(string query) { return http.GetStringAsync(Url + "index.php?" + query).Result; }
+	static string Call(string query) { return http.GetStringAsync(Url + "?" + query).Result; }
 
 	/// <summary>Registers another player through the server's API; by default a friend of the player, in no one's scene.</summary>
 	static Player Add(string nick, int gate = 0, int star = 0, bool friend = true, int scene = 0)

@@ -125,7 +125,7 @@ namespace UnityEngine
         public static int sleepTimeout { get; set; }
     }
 
-    public static class Handheld { public static void Vibrate() { EngineHost.VibrateCount++; } }
+    public static class Handheld { public static void Vibrate() { EngineHost.VibrateCount++; Debug.Log("Vibrate"); } }
 
     public class TextAsset : Object
     {
