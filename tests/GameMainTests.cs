@@ -33,8 +33,8 @@ static class Level
 	public static bool Is(ZoneInfo z, GAME_DATA_ARRAY t) { return Array.IndexOf(z.elementData.elementTypes, t) >= 0; }
 	public static bool IsTask(ZoneInfo z) { return Ctl.CurrentTasks.Any(t => t != GAME_DATA_ARRAY.none && Is(z, t)); }
 	public static ZoneInfo Piece(GAME_DATA_ARRAY t) { return Zones.Where(z => Is(z, t)).OrderBy(Flat).First(); }
-	/// <summary>A new piece stays at scale zero, unseen and out of reach, until it grows in.</summary>
-	public static bool Flat(ZoneInfo z) { return z.transform.localScale.x == 0f; }
+	/// <summary>A new piece stays at scale zero, out of the player's reach, until it grows in.</summary>
+	public static bool Flat(ZoneInfo z) { return GamePlayer.Flat(z.transform); }
 	public static int Count(GAME_DATA_ARRAY t) { return Zones.Count(z => Is(z, t)); }
 
 	/// <summary>An ordinary piece that no task asks for and no blast has blackened.</summary>

@@ -97,7 +97,7 @@ public static class GamePlayer
 	}
 
 	/// <summary>Scaled to zero, itself or by a parent: nothing of it is drawn and the camera cannot hit it.</summary>
-	static bool Flat(Transform t)
+	public static bool Flat(Transform t)
 	{
 		for (; t != null; t = t.parent)
 			if (t.localScale.x == 0f || t.localScale.y == 0f)
