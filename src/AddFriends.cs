@@ -37,10 +37,9 @@ public class AddFriends : MonoBehaviour
 
     public void FindFriendByDeviceId()
     {
-        // The input label holds the placeholder text until it is edited, so that text is sent as a
-        // device ID.
+        // The input label holds the placeholder text until it is edited; that text counts as empty.
         string deviceId = InputLabel.GetComponent<UILabel>().text.Trim();
-        if (deviceId.Equals(string.Empty))
+        if (deviceId.Equals(string.Empty) || deviceId.Equals("玩家设备号"))
         {
             AlertTipMono.Show( "请输入正确的设备号！");
         }

@@ -479,6 +479,7 @@ public class ChallengeActivity : MonoBehaviour {
 		if (!isDescribePlayForward) {
 			DescribeContent.SetActive(false);
 			MenuContent.SetActive(true);
+			isDescribePlayForward = true;
 		}
 	}
 	#endregion

@@ -119,9 +119,9 @@ public class DialogPlotMono : MonoBehaviour
 				Content.text = data.word;
 		
 
-				// Falls back to the first model when no Canvas name matches data.type; sceneId
-				// then keeps its previous value.
+				// Falls back to the first model when no Canvas name matches data.type.
 				LAppModelProxy selectModel = Canvas [0];
+				sceneId = 0;
 				foreach (LAppModelProxy h in Canvas) {
 						if (h.gameObject.name == data.type) {
 								selectModel = h;

@@ -253,7 +253,7 @@ public class GameControllerScene : MonoBehaviour
 				TweenAlpha ta = glodLblAdd.gameObject.GetComponent<TweenAlpha> ();
 				tp.PlayForward ();
 				ta.PlayForward ();
-				ta.AddOnFinished (delegate() {
+				ta.SetOnFinished (delegate() {
 						tp.ResetToBeginning ();
 						ta.ResetToBeginning ();
 						glodLblAdd.gameObject.SetActive (false);

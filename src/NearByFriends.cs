@@ -163,9 +163,9 @@ public class NearByFriends : MonoBehaviour
     /// <param name="obj">Object.</param>
     public void AddNearByFriend(GameObject obj)
     {
-        // Remembers a single pending row, so a second click before the reply replaces which row
-        // the callback removes.
+        // Each reply removes the row that was clicked for it.
         clickedNearByFriendItem = obj.GetComponent<Transform>().parent.gameObject;
+        GameObject clicked = clickedNearByFriendItem;
         UILabel[] allchild = clickedNearByFriendItem.GetComponentsInChildren<UILabel>();
         string neaybyUserId = string.Empty;
         string neaybySqlId = string.Empty;
@@ -185,7 +185,7 @@ public class NearByFriends : MonoBehaviour
 
         // No request is sent when the row has no UserId text.
         if (!neaybyUserId.Equals(string.Empty))
-            Server.Get.AddFriendRequire(AddFriendRequireCallBack, neaybyUserId, neaybySqlId);
+            Server.Get.AddFriendRequire(delegate(bool result) { clickedNearByFriendItem = clicked; AddFriendRequireCallBack(result); }, neaybyUserId, neaybySqlId);
     }
 
     /// <summary>
