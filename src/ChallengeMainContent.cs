@@ -46,9 +46,8 @@ public class ChallengeMainContent : MonoBehaviour {
 		if(preMaxGate == 0){
 			preMaxGate = QGameDataMgr.MinPassActivityID-1;//活动还没开始则把前一个显示出来
 		} 
-		// The increment stops at the last event id, so the opened level is never past the event's
-		// final level.
-		if(preMaxGate < QGameDataMgr.MaxPassActivityID){
+		// Past the last event id no gate is next, so every gate then shows its stars.
+		if(preMaxGate <= QGameDataMgr.MaxPassActivityID){
 			preMaxGate++;//开放关卡数要比当前最高关卡高一个单位
 		}
 		

@@ -15,9 +15,9 @@ public class GameUtils
         if (tw == null)
         {
             tw = go.AddComponent<TweenPosition>();
-            // Only x is set, so y and z of from and to stay at zero.
-            tw.from.x = go.transform.localPosition.x - dis;
-            tw.to.x = go.transform.localPosition.x + dis;
+            // Shakes along x about where the object stands; y and z stay as they are.
+            tw.from = go.transform.localPosition - new Vector3(dis, 0, 0);
+            tw.to = go.transform.localPosition + new Vector3(dis, 0, 0);
             tw.style = UITweener.Style.PingPong;
             tw.method = UITweener.Method.Linear;
             tw.duration = 0.6f;

@@ -108,9 +108,8 @@ public class GuideDialogMono : MonoBehaviour {
                 else
                 {
                     DestorySelf();
-                    // Reached also when the next entry is not found. dialogData is then null and
-                    // this line dereferences it.
-                    Show(dialogData.ID, overBack,dragBack);
+                    // A next entry that is not found ends the chain: Show(0) calls back at once.
+                    Show(dialogData != null ? dialogData.ID : 0, overBack,dragBack);
                 }
             }
         }
@@ -139,7 +138,7 @@ public class GuideDialogMono : MonoBehaviour {
                         else
                         {
                             DestorySelf();
-                            Show(dialogData.ID, overBack, dragBack);
+                            Show(dialogData != null ? dialogData.ID : 0, overBack, dragBack);
                         }
                     }
                 }

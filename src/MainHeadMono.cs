@@ -95,6 +95,7 @@ public class MainHeadMono : MonoBehaviour {
             addEnergyBtn.gameObject.SetActive(false);
             physicalLbl.text = "满";
             leftTimeBar.gameObject.SetActive(false);
+            preMilSeconds = TimeUTCUtils.UniversalTime;
         }
 
         starNum.text = PlayerInfo.Get.StarNum + string.Empty;

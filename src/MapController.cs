@@ -563,7 +563,7 @@ public class MapController : MonoBehaviour
                         zone.unWillRefresh = true;
                         zoneWillRefreshs.Add(zone);
                     }
-                    else
+                    else if (checkNum > 0)
                         ShowTargets(zone);
                 }
                 
@@ -803,7 +803,8 @@ public class MapController : MonoBehaviour
             ArrayList list = new ArrayList();
             GAME_DATA_ARRAY temp = GAME_DATA_ARRAY.none;
             // Candidates are types still on the board, not already a task, not special, and
-            // present at least count times, so the new task can always be finished.
+            // present at least as many times as the task asks, so the new task can always be
+            // finished. Each retry asks one fewer and carries the rest on to the next round.
             foreach (KeyValuePair<GAME_DATA_ARRAY, int> child in tableMap)
             {
                 //数值表为0
@@ -819,7 +820,7 @@ public class MapController : MonoBehaviour
                 {
                     continue;
                 }
-                if (child.Value < count)
+                if (child.Value < count - maxAdd + 1)
                 {
                     continue;
                 }
@@ -828,6 +829,7 @@ public class MapController : MonoBehaviour
             }
             if (list.Count == 0)
             {
+                curTaskErrorNum = count - passItem.round[curTaskIndex];
                 return MakeNewTask(taskIndex, minAdd - 1, maxAdd + 1, filters);
             }
 
@@ -837,7 +839,8 @@ public class MapController : MonoBehaviour
             // The list holds boxed enum values, so each is cast through int.
             temp = (GAME_DATA_ARRAY)(int)list[UnityEngine.Random.Range(0, list.Count)];
             tempArr1[taskIndex] = temp;
-            tempArr2[taskIndex] = count;
+            tempArr2[taskIndex] = count - maxAdd + 1;
+            curTaskErrorNum = maxAdd - 1;
 
             gameCrl.setTaskLbl(tempArr1, tempArr2);
             curTaskIndex++;
@@ -1222,6 +1225,7 @@ public class MapController : MonoBehaviour
                 sumaa = passItem.round[curTaskIndex] + curTaskErrorNum;
                 num = MakeRandomMap(tempType, sumaa + 1, 3);
             }
+            curTaskErrorNum = 0;
             if (num < sumaa)
             {
                 curTaskErrorNum = sumaa - num;

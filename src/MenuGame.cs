@@ -17,10 +17,11 @@ public class MenuGame : MonoBehaviour
         long now = TimeUTCUtils.UniversalTime;
         long last = PlayerInfo.Get.LastLoginSeconds;
         // One energy point per 120 seconds since the last saved login. For example, 600 s away
-        // gives +5. There is no upper cap applied here.
+        // gives +5, and 230 s gives +1 with the 110 s left over kept for the next point. There is
+        // no upper cap applied here.
         int  diff = (int)((now - last) * 1f / 120f);
         PlayerInfo.Get.PhysicalNum += diff;
-        PlayerInfo.Get.LastLoginSeconds = TimeUTCUtils.UniversalTime;
+        PlayerInfo.Get.LastLoginSeconds = last + diff * 120;
         GameInfo.UpdateGameVersion();
     }
     // Update is called once per frame

@@ -112,7 +112,7 @@ public class QGameDataMgr : MonoBehaviour
             if (item.EndsWith(","))
                 item = item.TrimEnd(new char[] { ',' });
 
-            string[] arrVal = item.Substring(item.IndexOf(",") + 1).Split(new char[] { ',' });
+            string[] arrVal = item == key ? new string[0] : item.Substring(item.IndexOf(",") + 1).Split(new char[] { ',' });
             CreateArray(eType, key, arrVal);
         }
     }
@@ -379,9 +379,10 @@ public class QGameDataTable
                 if (arrayData.Count <= 0)
                     continue;
 
-                // A non-numeric key throws, and the outer catch then ends the whole load, not just
-                // this row.
-                int key = Convert.ToInt32(arrayData[0]);
+                // A row whose key is not a number is skipped.
+                int key;
+                if (!int.TryParse((string)arrayData[0], out key))
+                    continue;
                 if (m_containerData.ContainsKey(key))
                     continue;
 
@@ -497,7 +498,7 @@ public class QGameDataTable
         float result = 0.0f;
         try
         {
-            result = (float)Convert.ToDouble((string)arrayData[columnIndex]);
+            result = (float)Convert.ToDouble((string)arrayData[columnIndex], System.Globalization.CultureInfo.InvariantCulture);
         }
         catch (FormatException)
         {

@@ -1035,9 +1035,9 @@ public class QCsvReader
 			return 0.0f;
 		}
 		
-		// An empty cell throws here just as it does for ints. The parse uses the current culture,
-		// so decimal separators depend on the device locale.
-		return (float)Convert.ToDouble( ((string)arrayData[index]) );;
+		// An empty cell throws here just as it does for ints. The decimal point is read the same
+		// whatever the device locale.
+		return (float)Convert.ToDouble( ((string)arrayData[index]), System.Globalization.CultureInfo.InvariantCulture );;
 	}
 	
 	public string GetDataByString(ArrayList arrayData, string nameColumn){

@@ -82,7 +82,7 @@ public class Server : MonoBehaviour
 			url+="?";
 		}
 		for (int i = 0; i < (pars.Length); i=i+2) {
-			url = url + pars[i]+"="+pars[i+1]+"&";
+			url = url + pars[i]+"="+Uri.EscapeDataString(pars[i+1])+"&";
 		}
 		if (pars.Length > 0)
 		{
@@ -160,7 +160,7 @@ public class Server : MonoBehaviour
 	{
 		MD5 md5 = new MD5CryptoServiceProvider();
 
-		byte[] result = md5.ComputeHash(System.Text.Encoding.ASCII.GetBytes(strText));
+		byte[] result = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(strText));
 
 		System.Text.StringBuilder strbul_pwd = new System.Text.StringBuilder();
 		

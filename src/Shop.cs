@@ -146,6 +146,12 @@ public class Shop : MonoBehaviour
                 toolNum++;
                 toolItem.name = toolNum.ToString("D3") + "_toolItem";
             }
+            else if (type.Equals("role"))
+            {
+                GameObject roleItem = NGUITools.AddChild(RoleGrid, itemObj);
+                roloNum++;
+                roleItem.name = roloNum.ToString("D3") + "_roleItem";
+            }
 
             // Only the template is destroyed. The copy parented by AddChild remains.
             Destroy(itemObj);

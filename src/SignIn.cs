@@ -62,9 +62,9 @@ public class SignIn : MonoBehaviour
     {
         isStart = true;
         totalLen = signBtns.Length;
-        // Once every day in the calendar is signed, the sign button stays hidden regardless of the
-        // date.
-        if (PlayerInfo.Get.TotalSignInDays == totalLen)
+        // Once every day in the calendar is signed, the sign button stays hidden for the rest of
+        // that month.
+        if (PlayerInfo.Get.TotalSignInDays == totalLen && TimeUTCUtils.MonthOfYear == PlayerInfo.Get.LastSignMonth)
         {
             SignBtn.SetActive(false);
             CloseSignBtn.SetActive(true);
@@ -90,11 +90,11 @@ public class SignIn : MonoBehaviour
     private void ReSignCheck()
     {
         // Make-up signing is offered only after today is signed and while the total is still
-        // behind the day of the month. For example, on day 10 with 7 signed, three make-ups
-        // remain.
+        // behind the day of the month and the calendar's length. For example, on day 10 with 7
+        // signed, three make-ups remain.
         if (TimeUTCUtils.MonthOfYear == PlayerInfo.Get.LastSignMonth &&
                 TimeUTCUtils.DayOfMonth == PlayerInfo.Get.LastSignDay &&
-              PlayerInfo.Get.TotalSignInDays < TimeUTCUtils.DayOfMonth)
+              PlayerInfo.Get.TotalSignInDays < TimeUTCUtils.DayOfMonth && PlayerInfo.Get.TotalSignInDays < totalLen)
         {
             ReSignBtn.SetActive(true);
         }

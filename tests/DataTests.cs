@@ -94,6 +94,22 @@ public class DataTests
 	}
 
 	[Fact]
+	public void DecimalsReadWithAPointWhateverTheDeviceLocale()
+	{
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			QGameDataTable table = new QGameDataTable(GAME_DATA_TYPE.eGameColor, new TextAsset("ID,r,g,b\n1,127.5,0,255\n"));
+			Assert.Equal(127.5f / 255, ((GameColor)table.FindData(1)).color.r, 4);
+			QCsvReader reader = new QCsvReader();
+			reader.Load(new TextAsset("ID,f\n1,0.5\n"));
+			Assert.Equal(0.5f, reader.GetDataByFloat(reader.Find(1), "f"));
+		}
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+	}
+
+	[Fact]
 	public void RandomElementTypeIsAnOrdinaryUnfilteredType()
 	{
 		QGameDataMgr data = Data();

@@ -225,6 +225,26 @@ public class LevelPlayTests
 	}
 
 	[Fact]
+	public void AGuideWhoseNextEntryIsMissingEndsAndCallsBackOnClickOrDrag()
+	{
+		Level.Play(2);
+		foreach (var step in new[] { Tuple.Create(110001, "click GuideBg"), Tuple.Create(110006, "drag GuideBg 100") })
+		{
+			QGameGuideDialog entry = QGameDataMgr.Get.FindValue<QGameGuideDialog>(GAME_DATA_TYPE.eGuideDialog, step.Item1);
+			int next = entry.nextID, called = -1;
+			entry.nextID = 999999;
+			try
+			{
+				GuideDialogMono.Show(step.Item1, id => called = id, back => back());
+				Do("wait 3", step.Item2, "wait 1");
+			}
+			finally { entry.nextID = next; }
+			Assert.Equal(0, called);
+			Assert.False(Level.Active("GuideDialog") || GameInfo.isGuiding);
+		}
+	}
+
+	[Fact]
 	public void J28_EffectsSitAtThePieceTweenerShakesVibrateAndShot()
 	{
 		Level.Play(2);
@@ -239,12 +259,14 @@ public class LevelPlayTests
 		Assert.False(Level.Active("Effects/Eye"));
 
 		GameObject lbl = Find("GoldLbl");
+		lbl.transform.localPosition = new Vector3(lbl.transform.localPosition.x, 30, 0);
 		float x = lbl.transform.localPosition.x;
 		GameUtils.Tweener(lbl);
 		Do("wait 0.9");
 		TweenPosition tw = lbl.GetComponent<TweenPosition>();
 		Assert.True(tw.enabled && tw.style == UITweener.Style.PingPong);
 		Assert.InRange(lbl.transform.localPosition.x, x - 10, x + 9);
+		Assert.Equal(30, lbl.transform.localPosition.y);
 		int shakes = EngineHost.VibrateCount;
 		MobileUtils.Vibrate();
 		MobileUtils.Shot();
@@ -449,6 +471,16 @@ public class BoardRuleTests
 		Assert.Equal(GAME_DATA_ARRAY.none, tasks[0]);
 		Assert.Equal(0, Level.Ctl.CurrentTaskCount[0]);
 		Assert.Equal("", Text("TaskLbl"));
+
+		int[] round = Level.Map.PassItem.round;
+		Level.Set(Level.Map, "curTaskIndex", 1);
+		Level.Set(Level.Map, "curTaskErrorNum", 2);
+		round[1] = 500;
+		try { Assert.True(Level.Map.MakeNewTask(0, 1, 1, tasks)); }
+		finally { round[1] = 3; }
+		int asked = Level.Ctl.CurrentTaskCount[0];
+		Assert.InRange(asked, 1, Level.Count(tasks[0]));
+		Assert.Equal(502 - asked, Level.Get<int>(Level.Map, "curTaskErrorNum"));
 	}
 
 	[Fact]

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using Xunit;
 using static TestGame;
@@ -167,6 +168,7 @@ public class MenuSignInTests
 		Assert.False(Menu.Shown("SignBtn"));
 
 		PlayerInfo.Get.LastSignMonth = TimeUTCUtils.MonthOfYear % 12 + 1;
+		PlayerInfo.Get.TotalSignInDays = 30;
 		Menu.Reload();
 		Do("click OpenSignInBtn", "wait 0.5", "click SignBtn");
 		Assert.Equal(1, PlayerInfo.Get.TotalSignInDays);
@@ -197,6 +199,22 @@ public class MenuSignInTests
 		Assert.Equal(3, PlayerInfo.Get.ResignTimes);
 		Assert.Equal(1000 - 121 + 20, TestGame.Server.Find(PlayerInfo.Get.UserId).Money);
 		Assert.Equal(1f, Time.timeScale);
+
+		// The device's clock on the next 31st, the calendar's 30 days all signed.
+		System.Reflection.FieldInfo real = typeof(Time).GetField("real", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+		double was = (double)real.GetValue(null);
+		DateTime now = DateTimeOffset.FromUnixTimeSeconds(TimeUTCUtils.UniversalTime).UtcDateTime, day = now.Date.AddHours(12);
+		while (day.Day != 31) day = day.AddDays(1);
+		real.SetValue(null, was + (day - now).TotalSeconds);
+		try
+		{
+			PlayerInfo.Get.LastSignMonth = TimeUTCUtils.MonthOfYear;
+			PlayerInfo.Get.LastSignDay = 31;
+			PlayerInfo.Get.TotalSignInDays = 30;
+			Do("click OpenSignInBtn", "wait 0.5");
+			Assert.False(Menu.Shown("ReSignBtn"));
+		}
+		finally { real.SetValue(null, was); }
 	}
 }
 
@@ -259,6 +277,12 @@ public class MenuShopTests
 		Assert.Equal("60003", Menu.Sprite(clock + "/Icon"));
 		Assert.Equal("40", Text(clock + "/BuyBtn/Money"));
 		Assert.Equal("金币", Text(clock + "/BuyBtn/MoneyType"));
+
+		Menu.Reload();
+		Shop shop = UnityEngine.Object.FindObjectOfType<EnterGame>().ShopShadow.GetComponentsInChildren<Shop>(true)[0];
+		shop.ShopConfigTable = new TextAsset(shop.ShopConfigTable.text.TrimEnd() + "\r70020,角色,75000,60001,1,元,6,role,none");
+		Do("click ShopBtn", "wait 0.5");
+		Assert.Equal("角色", Text(Row("RoleGrid", 0) + "/TypeName"));
 	}
 }
 
@@ -305,6 +329,11 @@ public class MenuHeadTests
 		Do("wait 0.1");
 		Assert.Equal("满", Text("EnergyNum"));
 		Assert.False(Menu.Shown("EnergyTime"));
+		Do("wait 130");
+		PlayerInfo.Get.PhysicalNum = 29;
+		Do("wait 0.1");
+		Assert.Equal(29, PlayerInfo.Get.PhysicalNum);
+		Assert.Matches("^01:5[789]$", Text("EnergyTime"));
 	}
 }
 

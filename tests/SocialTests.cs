@@ -321,6 +321,13 @@ public class SocialTests
 		Assert.Equal(new[] { "第3关", UIMessageUtils.GetMessage(GameUIMessage.ERROR_TASK_TIP_1, 3) }, new[] { Text("Title"), Text("Condition2") });
 		Do("click CloseGateSelectBtn", "wait 1");
 		Assert.Null(Find("Title"));
+
+		foreach (int id in new[] { 103, 104, 105 })
+			PlayerInfo.Get.SetPassStar(id, 2);
+		Menu.Reload();
+		Do("click ActivityMenu", "wait 1", "click EnterBtn", "wait 1", "click Gate5", "wait 1");
+		Assert.Equal(new[] { "60018", "60018", "60017" }, new[] { "Gate5/Star1", "Gate5/Star2", "Gate5/Star3" }.Select(Sprite));
+		Assert.Null(Find("Title"));
 	}
 
 	[Fact]

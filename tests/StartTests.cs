@@ -153,13 +153,14 @@ public class StartTests
 	{
 		int from = TestGame.Server.Requests.Count;
 		TestGame.Fresh();
+		PlayerInfo.Get.UserName = "Amy & Bo";
 		TestGame.Do("wait 3");
 		Assert.Equal(new[] { "0", "1", "0", "50", "300", "10000" }, NewRequests(from));
-		Assert.Equal(PlayerPrefsUtils.GetString("UserName"), Me.Nickname);
+		Assert.Equal("Amy & Bo", Me.Nickname);
 	}
 
 	[Fact]
-	public void EnergyCatchUpCountsWholeIntervalsAndRestartsTheClock()
+	public void EnergyCatchUpCountsWholeIntervalsAndKeepsTheRemainder()
 	{
 		TestGame.Fresh();
 		TestGame.Do("wait 3");
@@ -168,7 +169,7 @@ public class StartTests
 		TestGame.Relaunch();
 		TestGame.Do("wait 3");
 		Assert.Equal(21, PlayerInfo.Get.PhysicalNum);
-		Assert.InRange(TimeUTCUtils.UniversalTime - PlayerInfo.Get.LastLoginSeconds, 0, 3);
+		Assert.InRange(TimeUTCUtils.UniversalTime - PlayerInfo.Get.LastLoginSeconds, 110, 113);
 	}
 
 	[Fact]
