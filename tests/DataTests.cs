@@ -5,7 +5,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 3: the data tables, the data container and the board pieces.</summary>
+/// <summary>The data tables, the data container and the board pieces.</summary>
 public class DataTests
 {
 	static QGameDataMgr Data()

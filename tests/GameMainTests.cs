@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using static TestGame;
 
-/// <summary>Issue 5: a level in scene GameMain, driven through the player's scene as a user plays it.</summary>
+/// <summary>A level in scene GameMain, driven through the player's scene as a user plays it.</summary>
 static class Level
 {
 	const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
@@ -72,7 +72,7 @@ static class Level
 public class LevelPlayTests
 {
 	[Fact]
-	public void J6_TapsFindPiecesCostTimeAndDrawTasksUntilSuccess()
+	public void TapsFindPiecesCostTimeAndDrawTasksUntilSuccess()
 	{
 		Level.Play(2);
 		GAME_DATA_ARRAY task = Level.Ctl.CurrentTasks[0];
@@ -111,7 +111,7 @@ public class LevelPlayTests
 	}
 
 	[Fact]
-	public void J7_SpecialItemsActOnTap()
+	public void SpecialItemsActOnTap()
 	{
 		Level.Play(2);
 		int time = Level.Ctl.timeStep, shake = EngineHost.VibrateCount, gold = Level.Int("GoldLbl"), keys = PlayerInfo.Get.ActivitieKeys;
@@ -157,7 +157,7 @@ public class LevelPlayTests
 	}
 
 	[Fact]
-	public void J8_ToolsMarkAddTimeAndSweepSyncedOrOpenTheStore()
+	public void ToolsMarkAddTimeAndSweepSyncedOrOpenTheStore()
 	{
 		Level.Play(2);
 		Do("click YanBtn");
@@ -192,7 +192,7 @@ public class LevelPlayTests
 	}
 
 	[Fact]
-	public void J10_FirstLevelOnePlaysTheGuideBoardAndDialogsOnce()
+	public void FirstLevelOnePlaysTheGuideBoardAndDialogsOnce()
 	{
 		Level.Play(1, wait: 1);
 		Assert.Equal(60, Level.Zones.Count());
@@ -245,7 +245,7 @@ public class LevelPlayTests
 	}
 
 	[Fact]
-	public void J28_EffectsSitAtThePieceTweenerShakesVibrateAndShot()
+	public void EffectsSitAtThePieceTweenerShakesVibrateAndShot()
 	{
 		Level.Play(2);
 		ZoneInfo z = Level.Zones.First();
@@ -278,7 +278,7 @@ public class LevelPlayTests
 public class LevelEndTests
 {
 	[Fact]
-	public void J9_CountdownRevealsBoardTimerWarnsTimeOutFailsRetryCosts5()
+	public void CountdownRevealsBoardTimerWarnsTimeOutFailsRetryCosts5()
 	{
 		Level.Play(2, wait: 0);
 		Assert.Contains("Num3 [3]", Show());
@@ -325,7 +325,7 @@ public class LevelEndTests
 	}
 
 	[Fact]
-	public void J9_ErrorLimitFailsAndPauseShowsCountsContinuesAndGoesHome()
+	public void ErrorLimitFailsAndPauseShowsCountsContinuesAndGoesHome()
 	{
 		Level.Play(3);
 		Level.Tap(Level.Other());
@@ -352,7 +352,7 @@ public class LevelEndTests
 	}
 
 	[Fact]
-	public void J9_EventLevelAsksBeforeHomeAndFailOffersOnlyExit()
+	public void EventLevelAsksBeforeHomeAndFailOffersOnlyExit()
 	{
 		Level.Play(101, true);
 		Do("click PauseBtn", "click HomeBtn", "wait 1");
@@ -372,7 +372,7 @@ public class LevelEndTests
 	}
 
 	[Fact]
-	public void J9_SuccessShowsTimeLeftStarsAndAwardsKeptAndSent()
+	public void SuccessShowsTimeLeftStarsAndAwardsKeptAndSent()
 	{
 		Level.Play(2);
 		Level.Win(1);

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 2: the player's progress kept in the prefs file across launches.</summary>
+/// <summary>The player's progress kept in the prefs file across launches.</summary>
 public class PlayerInfoTests
 {
 	static string NewFile()

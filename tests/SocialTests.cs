@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 using static TestGame;
 
-/// <summary>Issue 7: friends, find and nearby, mail, asking for energy, the challenge event, my activity, event icon in MenuMain.</summary>
+/// <summary>Friends, find and nearby, mail, asking for energy, the challenge event, my activity, event icon in MenuMain.</summary>
 public class SocialTests
 {
 	static readonly HttpClient http = new HttpClient();
@@ -63,7 +63,6 @@ public class SocialTests
 		GameInfo.passResult = GameInfo.GamePassResult.none;
 	}
 
-	// J15
 	[Fact]
 	public void FriendsListRanksSelectsDeletesAndSendsEnergy()
 	{
@@ -86,7 +85,6 @@ public class SocialTests
 		Assert.Null(Find("00001_FriendItem(Clone)/EnergyBox/SendEnergy"));
 	}
 
-	// J16
 	[Fact]
 	public void FindByDeviceNumberAndNearbyAddFriends()
 	{
@@ -118,7 +116,6 @@ public class SocialTests
 		Assert.Equal(new[] { "Bob", "Cid", "Dan", "Fay" }, Col("NearByTable", "UserName"));
 	}
 
-	// J17
 	[Fact]
 	public void MailSortsIntoTabsAndAnswersReachTheServer()
 	{
@@ -143,7 +140,6 @@ public class SocialTests
 		Assert.DoesNotContain(Stand.Mails, m => m.To == Me.Id);
 	}
 
-	// J18
 	[Fact]
 	public void AskForEnergyListsFriendsTogglesAndSendsToTheSelected()
 	{
@@ -164,7 +160,6 @@ public class SocialTests
 		Assert.Null(Find("00002_FriendItem(Clone)/selectState"));
 	}
 
-	// J19
 	[Fact]
 	public void EventMenuRankingRulesKeysMapAndStart()
 	{
@@ -208,7 +203,6 @@ public class SocialTests
 		GameInfo.isActivity = false;
 	}
 
-	// J20
 	[Fact]
 	public void LotteryBoxChangesAndGiftBoxPaysUnpaid()
 	{
@@ -228,7 +222,6 @@ public class SocialTests
 		Assert.Equal(new object[] { null, pays + 1, 2 }, new object[] { Find("TitleObj"), Device.Calls.Count(c => c == "Pay"), PlayerInfo.Get.EyeNum });
 	}
 
-	// J21
 	[Fact]
 	public void EventIconShowsOnlyWhenTheEventIsOpen()
 	{

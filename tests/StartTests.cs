@@ -10,7 +10,7 @@ using GameServer;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 4: the start (Loading, Login), login and register, version check, back key, the server calls.</summary>
+/// <summary>The start (Loading, Login), login and register, version check, back key, the server calls.</summary>
 public class StartTests
 {
 	static Player Me { get { return TestGame.Server.Find(PlayerInfo.Get.UserId); } }
