@@ -17,7 +17,6 @@ public class ChallengeMainContent : MonoBehaviour {
 	
  	private static int gateId = 1;
 	private static int preMaxGate = 1;//已经闯过的最高关
-	private int gateListLength;
 	
 	private UITweener GatePanelTweener;
 	private bool getePlayForward = true;
