@@ -51,9 +51,9 @@ public class AskforEnergy : MonoBehaviour {
         }
 	}
 	private void RenderAllItem(){
-		UITable grid = FriendTable.GetComponent<UITable> ();
-		while(grid.transform.childCount > 0){
-			DestroyImmediate(grid.transform.GetChild(0).gameObject);
+		UITable table = FriendTable.GetComponent<UITable> ();
+		while(table.transform.childCount > 0){
+			DestroyImmediate(table.transform.GetChild(0).gameObject);
 		}
 		for(int i=0;i<myFriendItemList.Count;i++){
             GameObject item = (GameObject)Instantiate(Resources.Load("Prefabs/AskForEnergyItem"));
@@ -75,7 +75,7 @@ public class AskforEnergy : MonoBehaviour {
 			NGUITools.AddChild(FriendTable,item);
 			Destroy(item);	
 		}
-		grid.repositionNow = true;
+		table.repositionNow = true;
 	}
 	void friendItemClick(GameObject obj){
 		AskForEnergyItem item = obj.GetComponent<AskForEnergyItem> ();

@@ -206,9 +206,9 @@ public class ChallengeActivity : MonoBehaviour {
 					if(PlayerInfo.Get.GetBox1Reward<=0){
 						subBoxObj.GetComponent<UISprite>().spriteName="60147";
 						DestroyImmediate(subBoxObj.GetComponent<UIButtonMessage>());
-						UIButtonMessage uiButtonMessage3=subBoxObj.AddComponent<UIButtonMessage>();
-						uiButtonMessage3.target=gameObject;
-						uiButtonMessage3.functionName="getReward";
+						UIButtonMessage uiButtonMessage=subBoxObj.AddComponent<UIButtonMessage>();
+						uiButtonMessage.target=gameObject;
+						uiButtonMessage.functionName="getReward";
 					}else{
 						subBoxObj.GetComponent<UISprite>().spriteName="60237";
 					}
@@ -229,9 +229,9 @@ public class ChallengeActivity : MonoBehaviour {
 					if(PlayerInfo.Get.GetBox2Reward<=0){
 						subBoxObj.GetComponent<UISprite>().spriteName="60148";
 						DestroyImmediate(subBoxObj.GetComponent<UIButtonMessage>());
-						UIButtonMessage uiButtonMessage3=subBoxObj.AddComponent<UIButtonMessage>();
-						uiButtonMessage3.target=gameObject;
-						uiButtonMessage3.functionName="getReward";
+						UIButtonMessage uiButtonMessage=subBoxObj.AddComponent<UIButtonMessage>();
+						uiButtonMessage.target=gameObject;
+						uiButtonMessage.functionName="getReward";
 					}else{
 						subBoxObj.GetComponent<UISprite>().spriteName="60238";
 					}
@@ -252,9 +252,9 @@ public class ChallengeActivity : MonoBehaviour {
 					if(PlayerInfo.Get.GetBox3Reward<=0){
 						subBoxObj.GetComponent<UISprite>().spriteName="60149";
 						DestroyImmediate(subBoxObj.GetComponent<UIButtonMessage>());
-						UIButtonMessage uiButtonMessage3=subBoxObj.AddComponent<UIButtonMessage>();
-						uiButtonMessage3.target=gameObject;
-						uiButtonMessage3.functionName="getReward";
+						UIButtonMessage uiButtonMessage=subBoxObj.AddComponent<UIButtonMessage>();
+						uiButtonMessage.target=gameObject;
+						uiButtonMessage.functionName="getReward";
 					}else{
 						subBoxObj.GetComponent<UISprite>().spriteName="60239";
 					}
@@ -266,8 +266,8 @@ public class ChallengeActivity : MonoBehaviour {
 			}
 		}
 	}
-	private void getReward(GameObject tempObj){
-		GameObject obj=tempObj.transform.parent.gameObject;
+	private void getReward(GameObject icon){
+		GameObject obj=icon.transform.parent.gameObject;
 		string boxId=string.Empty;
 		int amount1=0,amount2=0,amount3=0;
 		if(obj.name.Equals(Box1.name)){
@@ -300,9 +300,9 @@ public class ChallengeActivity : MonoBehaviour {
 		PlayerInfo.Get.ClockNum+=amount2;
 		PlayerInfo.Get.CleanNum+=amount3;
 
-		Transform[] childBox1=obj.GetComponentsInChildren<Transform>();
-		foreach(var subBox1 in childBox1){
-			GameObject subBoxObj=subBox1.gameObject;
+		Transform[] childBox=obj.GetComponentsInChildren<Transform>();
+		foreach(var subBox in childBox){
+			GameObject subBoxObj=subBox.gameObject;
 			if(subBoxObj.name.Equals("Icon")){
 				if(obj.name.Equals(Box1.name)){
 					subBoxObj.GetComponent<UISprite>().spriteName="60237";

@@ -83,9 +83,9 @@ public class NearByFriends : MonoBehaviour
                     if (Friends.Get != null && Friends.Get.HasFriend(friendsList[i]["id"].ToString()))
                         continue;
 
-                    GameObject nearbyitem = (GameObject)Instantiate(Resources.Load("Prefabs/PeopleNearByItem"));
+                    GameObject itemTemplate = (GameObject)Instantiate(Resources.Load("Prefabs/PeopleNearByItem"));
                     //获取数据项
-                    Transform[] allchild = nearbyitem.GetComponentsInChildren<Transform>();
+                    Transform[] allchild = itemTemplate.GetComponentsInChildren<Transform>();
                     foreach (Transform child in allchild)
                     {
                         GameObject childobj = child.gameObject;
@@ -131,12 +131,12 @@ public class NearByFriends : MonoBehaviour
                     }
                     // The name prefix keeps result order for UITable sorting. Skipped friends
                     // leave gaps in the numbering.
-                    nearbyitem.name = (i + 1) + "_peopleNearByItem";
-                    GameObject nearByItem = NGUITools.AddChild(nearByListTable, nearbyitem);
+                    itemTemplate.name = (i + 1) + "_peopleNearByItem";
+                    GameObject nearByItem = NGUITools.AddChild(nearByListTable, itemTemplate);
                     NearByFriendItems.Add(nearByItem);
                     // Only the template copy is destroyed. The table keeps the child created by
                     // AddChild.
-                    Destroy(nearbyitem);
+                    Destroy(itemTemplate);
 
                 }
                 nearByListTable.GetComponent<UITable>().repositionNow = true;
