@@ -56,10 +56,10 @@ public class FailPanelMono : MonoBehaviour {
     public void Hide()
     {
         // Deactivates the panel and removes the tween only after the hide tween has finished.
-        WindowUtils.Hide(gameObject, delegate(UITweener cz)
+        WindowUtils.Hide(gameObject, delegate(UITweener tween)
         {
             gameObject.SetActive(false);
-            Destroy(cz);
+            Destroy(tween);
         });
     }
 }

@@ -173,21 +173,21 @@ public class GuideDialogMono : MonoBehaviour {
             }
         }
 
-        Vector3 site = dialog.gameObject.transform.localScale;
+        Vector3 scale = dialog.gameObject.transform.localScale;
         Vector3 crrSite = dialog.gameObject.transform.localPosition;
         // A mirrored scale (x of 20 or -20) flips the character, placed at x 150 on the right or
         // -355 on the left.
         if (dialogData.right)//right == true转身从右边进来
         {
-            site.x = 20;
+            scale.x = 20;
             crrSite.x = 150;
         }
         else
         {
-            site.x = -20;
+            scale.x = -20;
             crrSite.x = -355;
         }
-        dialog.gameObject.transform.localScale = site;
+        dialog.gameObject.transform.localScale = scale;
         dialog.gameObject.transform.localPosition = crrSite;
         LAppLive2DManager.Instance.ChangeModel(sceneId);
         LAppLive2DManager.Instance.setE(dialogData.expressions);
@@ -239,10 +239,10 @@ public class GuideDialogMono : MonoBehaviour {
         // Depth 20 keeps the dialog above the map panels.
         mono.panel.depth = 20;
         lastDialog = mono;
-        Vector3 site = go.transform.localScale;
+        Vector3 scale = go.transform.localScale;
         go.transform.parent = FindObjectOfType<UIRoot>().gameObject.transform;
         // Reset to unit scale after parenting, since assigning parent keeps world scale.
-        site.x = site.y = site.z = 1;
-        go.transform.localScale = site;
+        scale.x = scale.y = scale.z = 1;
+        go.transform.localScale = scale;
     }
 }

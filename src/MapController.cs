@@ -332,7 +332,7 @@ public class MapController : MonoBehaviour
     public void initMap()
     {
         rows = passItem.sumRows;
-        sumHeight = rows * 80;
+        sumHeight = rows * cellHeight;
         grid.cellWidth = sumWidth;
         grid.cellHeight = sumHeight;
         curTaskIndex = 0;
@@ -1191,7 +1191,7 @@ public class MapController : MonoBehaviour
         int[] tempArrary2;
         GAME_DATA_ARRAY tempType = GAME_DATA_ARRAY.none;
         int num = 0;
-        int sumaa = 0;
+        int taskCount = 0;
         if (passItem.isTwo)
         {
             tempArrary = new GAME_DATA_ARRAY[2];
@@ -1204,17 +1204,17 @@ public class MapController : MonoBehaviour
             while (num == 0)
             {
                 tempType = QGameDataMgr.Get.RandomElementType();
-                sumaa = passItem.round[curTaskIndex];
+                taskCount = passItem.round[curTaskIndex];
                 //适当增加提高成功率
-                num = MakeRandomMap(tempType, sumaa + 1, 3);
+                num = MakeRandomMap(tempType, taskCount + 1, 3);
             }
-            if (num < sumaa)
+            if (num < taskCount)
             {
-                curTaskErrorNum = sumaa - num;
-                sumaa = num;
+                curTaskErrorNum = taskCount - num;
+                taskCount = num;
             }
             tempArrary[0] = tempType;
-            tempArrary2[0] = sumaa;
+            tempArrary2[0] = taskCount;
             curTaskIndex++;
             //第二步
             num = 0;
@@ -1222,17 +1222,17 @@ public class MapController : MonoBehaviour
             {
                 // The first type is excluded so the two tasks differ.
                 tempType = QGameDataMgr.Get.RandomElementType(new GAME_DATA_ARRAY[] { tempType });
-                sumaa = passItem.round[curTaskIndex] + curTaskErrorNum;
-                num = MakeRandomMap(tempType, sumaa + 1, 3);
+                taskCount = passItem.round[curTaskIndex] + curTaskErrorNum;
+                num = MakeRandomMap(tempType, taskCount + 1, 3);
             }
             curTaskErrorNum = 0;
-            if (num < sumaa)
+            if (num < taskCount)
             {
-                curTaskErrorNum = sumaa - num;
-                sumaa = num;
+                curTaskErrorNum = taskCount - num;
+                taskCount = num;
             }
             tempArrary[1] = tempType;
-            tempArrary2[1] = sumaa;
+            tempArrary2[1] = taskCount;
             curTaskIndex++;
         }
         else
@@ -1243,17 +1243,17 @@ public class MapController : MonoBehaviour
             while (num == 0)
             {
                 tempType = QGameDataMgr.Get.RandomElementType();
-                sumaa = passItem.round[curTaskIndex];
+                taskCount = passItem.round[curTaskIndex];
                 //适当增加提高成功率
-                num = MakeRandomMap(tempType, sumaa + 1, 3);
+                num = MakeRandomMap(tempType, taskCount + 1, 3);
             }
-            if (num < sumaa)
+            if (num < taskCount)
             {
-                curTaskErrorNum = sumaa - num;
-                sumaa = num;
+                curTaskErrorNum = taskCount - num;
+                taskCount = num;
             }
             tempArrary[0] = tempType;
-            tempArrary2[0] = sumaa;
+            tempArrary2[0] = taskCount;
             curTaskIndex++;
         }
         gameCrl.initGoldNum(0);
@@ -1319,7 +1319,7 @@ public class MapController : MonoBehaviour
         int row;
         int cell;
         int loopNum = 2000;
-        int moveNum = 0;//实际生成元素数
+        int createdNum = 0;//实际生成元素数
         // A hit on an occupied cell retries without using up count. loopNum caps these misses at
         // 2000 in total, after which fewer than count may exist.
         for (int i = 0; i < count; i++)
@@ -1351,11 +1351,11 @@ public class MapController : MonoBehaviour
             }
             if (zone!=null)
             {
-                moveNum++;
+                createdNum++;
             }
         }
         
-        return moveNum;
+        return createdNum;
     }
     void createMap(int maxCreateNum)
     {

@@ -58,12 +58,12 @@ public class MapZoneManager : MonoBehaviour
             }
             GameObject tIconPre = Resources.Load("Prefabs/Game/" + lIconIMG.imgID) as GameObject;
             if(tIconPre==null)continue;
-            ZoneInfo tICOn = tIconPre.GetComponent<ZoneInfo>();
+            ZoneInfo zone = tIconPre.GetComponent<ZoneInfo>();
             // The atlas index is the number left after "GameElementAtlas" is removed from the
             // name, e.g. "GameElementAtlas3" gives 3. Any other name makes int.Parse throw.
-            tICOn.initSpriteName(uiAtlas, lIconIMG.imgID,int.Parse(lIconIMG.atlasName.Replace("GameElementAtlas", string.Empty)));
-            tICOn.init();
-            zoneTable.Add(lIconIMG.imgID, tICOn);
+            zone.initSpriteName(uiAtlas, lIconIMG.imgID,int.Parse(lIconIMG.atlasName.Replace("GameElementAtlas", string.Empty)));
+            zone.init();
+            zoneTable.Add(lIconIMG.imgID, zone);
         }
     }
 

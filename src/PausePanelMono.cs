@@ -37,10 +37,10 @@ public class PausePanelMono : MonoBehaviour {
     }
 
     public void Hide() {
-        WindowUtils.Hide(gameObject, delegate(UITweener cz)
+        WindowUtils.Hide(gameObject, delegate(UITweener tween)
         {
             gameObject.SetActive(false);
-            Destroy(cz);
+            Destroy(tween);
         });
     }
 }

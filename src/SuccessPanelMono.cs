@@ -129,10 +129,10 @@ public class SuccessPanelMono : MonoBehaviour {
 
     public void Hide()
     {
-        WindowUtils.Hide(gameObject, delegate(UITweener cz)
+        WindowUtils.Hide(gameObject, delegate(UITweener tween)
         {
             gameObject.SetActive(false);
-            Destroy(cz);
+            Destroy(tween);
         });
     }
 }
