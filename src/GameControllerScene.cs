@@ -175,7 +175,7 @@ public class GameControllerScene : MonoBehaviour
 
 						int indext = Array.IndexOf (allTypes, type);
 						s += " " + QGameDataMgr.Get.FindLanguage (30000 + indext).chinese;
-						s += ("x" + value [i] as string);
+						s += ("x" + value [i]);
 
 				}
 				

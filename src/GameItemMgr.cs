@@ -82,7 +82,7 @@ public class GameItemMgr : MonoBehaviour {
 			// The tween bobs the hero 10 units down from its resting spot.
 			WaveHero.GetComponent<TweenPosition>().to = new Vector3(x,y-10,z);
 			//the depth
-			int depth = (int)curMaxBtn.GetComponent<UISprite>().depth + 3;
+			int depth = curMaxBtn.GetComponent<UISprite>().depth + 3;
 			UISprite[] sprites = WaveHero.GetComponentsInChildren<UISprite>();
 			int index = 0;
 			foreach(UISprite us in sprites){

@@ -142,7 +142,6 @@ public class ZoneCellRect
     /// <returns>A copy of the object.</returns>
     public ZoneCellRect Clone()
     {
-        ZoneCellRect tmp = new ZoneCellRect(left, top, width, height);
-        return tmp;
+        return new ZoneCellRect(left, top, width, height);
     }
 }
