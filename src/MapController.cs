@@ -833,26 +833,26 @@ public class MapController : MonoBehaviour
                 return MakeNewTask(taskIndex, minAdd - 1, maxAdd + 1, filters);
             }
 
-            GAME_DATA_ARRAY[] tempArr1 = gameCrl.CurrentTasks;
-            int[] tempArr2 = gameCrl.CurrentTaskCount;
+            GAME_DATA_ARRAY[] taskTypes = gameCrl.CurrentTasks;
+            int[] taskCounts = gameCrl.CurrentTaskCount;
 
             // The list holds boxed enum values, so each is cast through int.
             temp = (GAME_DATA_ARRAY)(int)list[UnityEngine.Random.Range(0, list.Count)];
-            tempArr1[taskIndex] = temp;
-            tempArr2[taskIndex] = count - maxAdd + 1;
+            taskTypes[taskIndex] = temp;
+            taskCounts[taskIndex] = count - maxAdd + 1;
             curTaskErrorNum = maxAdd - 1;
 
-            gameCrl.setTaskLbl(tempArr1, tempArr2);
+            gameCrl.setTaskLbl(taskTypes, taskCounts);
             curTaskIndex++;
             return true;
         }
         else//无新任务
         {
-            GAME_DATA_ARRAY[] tempArr1 = gameCrl.CurrentTasks;
-            int[] tempArr2 = gameCrl.CurrentTaskCount;
-            tempArr1[taskIndex] = GAME_DATA_ARRAY.none;
-            tempArr2[taskIndex] = 0;
-            gameCrl.setTaskLbl(tempArr1, tempArr2);
+            GAME_DATA_ARRAY[] taskTypes = gameCrl.CurrentTasks;
+            int[] taskCounts = gameCrl.CurrentTaskCount;
+            taskTypes[taskIndex] = GAME_DATA_ARRAY.none;
+            taskCounts[taskIndex] = 0;
+            gameCrl.setTaskLbl(taskTypes, taskCounts);
             Debug.LogWarning("PassID :" + GameInfo.passID + " no new task make!");
             return false;
         }
@@ -1135,30 +1135,30 @@ public class MapController : MonoBehaviour
         //地图初始化
         initMap();
         //任务替换
-        GAME_DATA_ARRAY[] tempArrary;
-        int[] tempArrary2;
+        GAME_DATA_ARRAY[] taskTypes;
+        int[] taskCounts;
         if (passItem.isTwo)
         {
-            tempArrary = new GAME_DATA_ARRAY[2];
-            tempArrary2 = new int[tempArrary.Length];
-            tempArrary[0] = passItem.guideTaskTypes[0];
-            tempArrary[1] = passItem.guideTaskTypes[1];
-            tempArrary2[0] = passItem.round[0];
-            tempArrary2[1] = passItem.round[1];
+            taskTypes = new GAME_DATA_ARRAY[2];
+            taskCounts = new int[taskTypes.Length];
+            taskTypes[0] = passItem.guideTaskTypes[0];
+            taskTypes[1] = passItem.guideTaskTypes[1];
+            taskCounts[0] = passItem.round[0];
+            taskCounts[1] = passItem.round[1];
             // The round index moves past the rounds the guide tasks used.
             curTaskIndex++;
             curTaskIndex++;
         }
         else
         {
-            tempArrary = new GAME_DATA_ARRAY[1];
-            tempArrary2 = new int[tempArrary.Length];
-            tempArrary[0] = passItem.guideTaskTypes[0];
-            tempArrary2[0] = passItem.round[0];
+            taskTypes = new GAME_DATA_ARRAY[1];
+            taskCounts = new int[taskTypes.Length];
+            taskTypes[0] = passItem.guideTaskTypes[0];
+            taskCounts[0] = passItem.round[0];
             curTaskIndex++;
         }
         gameCrl.initGoldNum(0);
-        gameCrl.setTaskLbl(tempArrary, tempArrary2);
+        gameCrl.setTaskLbl(taskTypes, taskCounts);
         gameCrl.setFindNum(passItem.SumCount);
         gameCrl.setTimeNum(passItem.initTime);
         //地图生成
@@ -1187,15 +1187,15 @@ public class MapController : MonoBehaviour
     /// </summary>
     void MakeReallyTask()
     {
-        GAME_DATA_ARRAY[] tempArrary;
-        int[] tempArrary2;
+        GAME_DATA_ARRAY[] taskTypes;
+        int[] taskCounts;
         GAME_DATA_ARRAY tempType = GAME_DATA_ARRAY.none;
         int num = 0;
         int taskCount = 0;
         if (passItem.isTwo)
         {
-            tempArrary = new GAME_DATA_ARRAY[2];
-            tempArrary2 = new int[2];
+            taskTypes = new GAME_DATA_ARRAY[2];
+            taskCounts = new int[2];
             //第一步
             num = 0;
             // The loop repeats until at least one target is placed. One extra is asked for as a
@@ -1213,8 +1213,8 @@ public class MapController : MonoBehaviour
                 curTaskErrorNum = taskCount - num;
                 taskCount = num;
             }
-            tempArrary[0] = tempType;
-            tempArrary2[0] = taskCount;
+            taskTypes[0] = tempType;
+            taskCounts[0] = taskCount;
             curTaskIndex++;
             //第二步
             num = 0;
@@ -1231,14 +1231,14 @@ public class MapController : MonoBehaviour
                 curTaskErrorNum = taskCount - num;
                 taskCount = num;
             }
-            tempArrary[1] = tempType;
-            tempArrary2[1] = taskCount;
+            taskTypes[1] = tempType;
+            taskCounts[1] = taskCount;
             curTaskIndex++;
         }
         else
         {
-            tempArrary = new GAME_DATA_ARRAY[1];
-            tempArrary2 = new int[1];
+            taskTypes = new GAME_DATA_ARRAY[1];
+            taskCounts = new int[1];
             num = 0;
             while (num == 0)
             {
@@ -1252,12 +1252,12 @@ public class MapController : MonoBehaviour
                 curTaskErrorNum = taskCount - num;
                 taskCount = num;
             }
-            tempArrary[0] = tempType;
-            tempArrary2[0] = taskCount;
+            taskTypes[0] = tempType;
+            taskCounts[0] = taskCount;
             curTaskIndex++;
         }
         gameCrl.initGoldNum(0);
-        gameCrl.setTaskLbl(tempArrary, tempArrary2);
+        gameCrl.setTaskLbl(taskTypes, taskCounts);
     }
 
     public void createMap()
