@@ -27,10 +27,10 @@ public class DialogCs : MonoBehaviour {
 	private string[][] DataArray ;
 	private int curDialoagLine = 0;//当前已显示至的剧情行数   
 	
-	private UISprite leftIconId;
+	private UISprite leftIcon;
 	private UILabel leftName;
 	
-	private UISprite rightIconId;
+	private UISprite rightIcon;
 	private UILabel rightName;
 	
 	private bool gatePlayForward = true;   //打开时先显示动画
@@ -119,12 +119,12 @@ public class DialogCs : MonoBehaviour {
 	{
 		// Rows are split on carriage return only, so a file saved with line feeds alone gives one
 		// row; each row is cut on commas, so a line of dialogue cannot hold a comma.
-		string[] line = ScenerioTable.text.Trim().Split('\r');
-		int len = line.Length;
+		string[] lines = ScenerioTable.text.Trim().Split('\r');
+		int len = lines.Length;
  		DataArray = new string[len][];
 		for(int i=0;i<len;i++)
 		{
-			DataArray[i]= line[i].Split(',');
+			DataArray[i]= lines[i].Split(',');
 		}  
 	}
 	
@@ -137,7 +137,7 @@ public class DialogCs : MonoBehaviour {
 		foreach (Transform child in LeftRole.GetComponentsInChildren<Transform>()) {
 			GameObject obj = child.gameObject;
 			if (obj.name.Equals ("RoleIcon")) {
-				leftIconId = obj.GetComponent<UISprite> ();
+				leftIcon = obj.GetComponent<UISprite> ();
 			} else if (obj.name.Equals ("Name")) {
 				leftName = obj.GetComponent<UILabel> ();
 			}
@@ -146,7 +146,7 @@ public class DialogCs : MonoBehaviour {
 		foreach (Transform child in RightRole.GetComponentsInChildren<Transform>()) {
 			GameObject obj = child.gameObject;
 			if (obj.name.Equals ("RoleIcon")) {
-				rightIconId = obj.GetComponent<UISprite> ();
+				rightIcon = obj.GetComponent<UISprite> ();
 			} else if (obj.name.Equals ("Name")) {
 				rightName = obj.GetComponent<UILabel> ();
 			}
@@ -188,11 +188,11 @@ public class DialogCs : MonoBehaviour {
 			if( position == 1 ){
 				LeftRole.SetActive(true);
 				leftName.text = nameStr;
-				leftIconId.spriteName = emomId;
+				leftIcon.spriteName = emomId;
 			}else{
 				RightRole.SetActive(true);
 				rightName.text = nameStr;
-				rightIconId.spriteName = emomId;
+				rightIcon.spriteName = emomId;
 			}
 			typeWriteMsg.GetComponent<UILabel>().text = singleGateDialoag[curDialoagLine].Word;
 			 
@@ -228,12 +228,12 @@ public class DialogCs : MonoBehaviour {
 			if( position == 1 ){
 				LeftRole.SetActive(true);
 				leftName.text = nameStr;
-				leftIconId.spriteName = emomId;
+				leftIcon.spriteName = emomId;
 				RightRole.SetActive(false);
 			}else{
 				RightRole.SetActive(true);
 				rightName.text = nameStr;
-				rightIconId.spriteName = emomId;
+				rightIcon.spriteName = emomId;
 				LeftRole.SetActive(false);
 			}
 			typeWriteLabel.text = singleGateDialoag[curDialoagLine].Word;

@@ -71,12 +71,12 @@ public class GameLevelBtnSc : MonoBehaviour
 						availableBtnId ++;
 				}
 				//the id of current button
-				int curShowId = int.Parse(gameIdLabel.text.Trim());
+				int curGameId = int.Parse(gameIdLabel.text.Trim());
 				//the star num;
-				int starNum = PlayerInfo.Get.GetPassStar(curShowId);
+				int starNum = PlayerInfo.Get.GetPassStar(curGameId);
 
 				//every level already passed
-				if (curShowId < availableBtnId) {
+				if (curGameId < availableBtnId) {
 						//show stars
 						if (starNum >= 1) {
 								star1.spriteName = "60018";
@@ -97,13 +97,13 @@ public class GameLevelBtnSc : MonoBehaviour
 
 						//define the label color
 						showIdLabel.color = new Color (1f, 1f, 1f, 1f);
-				} else if (curShowId >= availableBtnId) {
+				} else if (curGameId >= availableBtnId) {
 						//not render the star
 						star1.gameObject.SetActive (false);
 						star2.gameObject.SetActive (false);
 						star3.gameObject.SetActive (false);
 						//render the gameObj
-						if (curShowId == availableBtnId) {
+						if (curGameId == availableBtnId) {
 								//the trick
 								GameItemMgr.curMaxBtn = gameObject;
 								UIButtonMessage buttonMessage = gameObject.AddComponent<UIButtonMessage> ();

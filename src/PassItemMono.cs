@@ -3,7 +3,7 @@ using UnityEngine;
 public class PassItemMono : MonoBehaviour {
     [SerializeField]
     private UISprite[] stars;
-    private UISprite thix;
+    private UISprite sprite;
     private UILabel lbl;
     private QDataPassItem passItem;
     public QDataPassItem PassItem
@@ -20,7 +20,7 @@ public class PassItemMono : MonoBehaviour {
     }
     void Awake()
     {
-        thix = this.gameObject.GetComponent<UISprite>();
+        sprite = this.gameObject.GetComponent<UISprite>();
         lbl = this.gameObject.GetComponentInChildren<UILabel>();
         lbl.fontStyle = FontStyle.Bold;
 
@@ -41,9 +41,9 @@ public class PassItemMono : MonoBehaviour {
         if (star > 0)
         {
             UIButton but = this.gameObject.GetComponent<UIButton>();
-            string sit = "60234";
-            thix.spriteName = sit;
-            but.normalSprite = sit;
+            string spriteName = "60234";
+            sprite.spriteName = spriteName;
+            but.normalSprite = spriteName;
             int i;
             // Filled stars up to the count, empty ones after. The count must be 3 or less, or it
             // would index past stars[3].
@@ -65,16 +65,16 @@ public class PassItemMono : MonoBehaviour {
         if (PassItem.ID == PlayerInfo.Get.MaxPassID + 1)
         {
             UIButton but = this.gameObject.GetComponent<UIButton>();
-            string sit = "60234";
-            thix.spriteName = sit;
-            but.normalSprite = sit;
+            string spriteName = "60234";
+            sprite.spriteName = spriteName;
+            but.normalSprite = spriteName;
         }
         else
         {
             UIButton but = this.gameObject.GetComponent<UIButton>();
-            string sit = "60235";
-            thix.spriteName = sit;
-            but.normalSprite = sit;
+            string spriteName = "60235";
+            sprite.spriteName = spriteName;
+            but.normalSprite = spriteName;
         }
         for (int i = 1; i < 4; i++)
         {

@@ -134,11 +134,11 @@ public class Shop : MonoBehaviour
             //根据商店产品类型加入不同的表中
             if (type.Equals("gold"))
             {
-                GameObject gogldItem = NGUITools.AddChild(GoldGrid, itemObj);
+                GameObject goldItem = NGUITools.AddChild(GoldGrid, itemObj);
                 goldNum++;
                 // The zero-padded number makes the grid's name sort match file order. For example,
                 // the 7th gold row becomes "007_goldItem".
-                gogldItem.name = goldNum.ToString("D3") + "_goldItem";
+                goldItem.name = goldNum.ToString("D3") + "_goldItem";
             }
             else if (type.Equals("tool"))
             {

@@ -236,10 +236,10 @@ public class SignIn : MonoBehaviour
             return;
         }
 
-        Vector3 ptmp = waveIcon.transform.localPosition;
-        tween.from = ptmp;
+        Vector3 pos = waveIcon.transform.localPosition;
+        tween.from = pos;
         // Bobs 10 units down and back from wherever the marker stopped.
-        tween.to = new Vector3(ptmp.x, ptmp.y - 10, 0);
+        tween.to = new Vector3(pos.x, pos.y - 10, 0);
         tween.method = UITweener.Method.EaseIn;
         tween.duration = 0.6f;
         tween.style = UITweener.Style.PingPong;

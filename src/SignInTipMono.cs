@@ -49,11 +49,11 @@ public class SignInTipMono : MonoBehaviour
 		/// <summary>
 		/// Triangular number: getSize(n) = 1+2+…+n, e.g. getSize(3) = 6.
 		/// </summary>
-		private int getSize (int page)
+		private int getSize (int n)
 		{
-				if (page < 2)
-						return page;
-				return getSize (page - 1) + page;
+				if (n < 2)
+						return n;
+				return getSize (n - 1) + n;
 		}
 
 		/// <summary>
@@ -101,15 +101,15 @@ public class SignInTipMono : MonoBehaviour
 				
 				v.x = v.y = v.z = 1;
 				go.transform.localScale = v;
-				Vector3 tarGo = new Vector3 (targetPostion.x + 0.18f, targetPostion.y + 0.2f, targetPostion.z);
-				go.transform.position = tarGo;
+				Vector3 tarPos = new Vector3 (targetPostion.x + 0.18f, targetPostion.y + 0.2f, targetPostion.z);
+				go.transform.position = tarPos;
 				// Near the right edge the tip is flipped and moved left by twice the 0.18 offset,
 				// so it stays on screen.
 				if (go.transform.position.x > 0.2996f) {
 						v.x = -1;
 						mono.bg.transform.localScale = v;
-						tarGo.x -= 0.36f;
-						go.transform.position = tarGo;
+						tarPos.x -= 0.36f;
+						go.transform.position = tarPos;
 				}
 			
 		}
