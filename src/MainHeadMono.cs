@@ -36,7 +36,7 @@ public class MainHeadMono : MonoBehaviour {
     /// Timestamp of the previous countdown step. Each frame subtracts the elapsed UniversalTime
     /// units from leftSeconds, so those units must be seconds for the 120-second period to hold.
     /// </summary>
-    private static long preMilSeconds;
+    private static long preSeconds;
 
     // Use this for initialization
     void Start()
@@ -49,7 +49,7 @@ public class MainHeadMono : MonoBehaviour {
         leftTimeBar.text = parseToMin2Sec(leftSeconds);
         // Resetting the baseline here means time spent away from this screen is not counted toward
         // the countdown.
-        preMilSeconds = TimeUTCUtils.UniversalTime;
+        preSeconds = TimeUTCUtils.UniversalTime;
         /**set full**/
         setFullTween = SentFullEnergyPanel.GetComponentInChildren<TweenPosition>();
         setFullPlayForward = true;
@@ -74,7 +74,7 @@ public class MainHeadMono : MonoBehaviour {
             long nowSeconds = TimeUTCUtils.UniversalTime;
             // UniversalTime is a long, so the countdown moves in whole steps. Two calls inside the
             // same second subtract 0.
-            leftSeconds -= (nowSeconds - preMilSeconds) * 1f;
+            leftSeconds -= (nowSeconds - preSeconds) * 1f;
 
             // At most one point is granted per frame, however far below zero the countdown has
             // gone. The label below still shows the value read before the increment and catches up
@@ -87,7 +87,7 @@ public class MainHeadMono : MonoBehaviour {
                 PlayerInfo.Get.LastLoginSeconds = TimeUTCUtils.UniversalTime;
             }
             leftTimeBar.text = parseToMin2Sec(leftSeconds);
-            preMilSeconds = nowSeconds;
+            preSeconds = nowSeconds;
             physicalLbl.text = physical + "/30";
         }
         else
@@ -95,7 +95,7 @@ public class MainHeadMono : MonoBehaviour {
             addEnergyBtn.gameObject.SetActive(false);
             physicalLbl.text = "满";
             leftTimeBar.gameObject.SetActive(false);
-            preMilSeconds = TimeUTCUtils.UniversalTime;
+            preSeconds = TimeUTCUtils.UniversalTime;
         }
 
         starNum.text = PlayerInfo.Get.StarNum + string.Empty;

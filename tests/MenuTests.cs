@@ -315,7 +315,7 @@ public class MenuHeadTests
 	{
 		ToMenu();
 		TestGame.SetStatic(typeof(MainHeadMono), "leftSeconds", 120f);
-		TestGame.SetStatic(typeof(MainHeadMono), "preMilSeconds", TimeUTCUtils.UniversalTime);
+		TestGame.SetStatic(typeof(MainHeadMono), "preSeconds", TimeUTCUtils.UniversalTime);
 		PlayerInfo.Get.PhysicalNum = 28;
 		Do("wait 60.5");
 		Assert.Matches("^(00:59|01:00)$", Text("EnergyTime"));
