@@ -60,9 +60,7 @@ public class AndroidSdkManager : MonoBehaviour
 
     public string GetChannelCode()
     {
-        string ret = "0";
-        ret = jo.Call<string>("getChannelCode");
-        return ret;
+        return jo.Call<string>("getChannelCode");
     }
 
     public void SDKBackMsg(string msg)

@@ -1,10 +1,8 @@
-using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
 
 public class BuyThing:MonoBehaviour {
 	static int amount;
-	static Dictionary<string,int> dw;
 	static string toolItemId=string.Empty;
 	// Use this for initialization
 	void Start () {

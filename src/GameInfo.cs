@@ -52,8 +52,6 @@ public class GameInfo
 		public static long succeLastTime = 0;
 
 
-		private static  Server.GetGameVersionBack ck;
-
 		/// <summary>
 		/// Updates the 游戏版本.游戏更新
 		/// </summary>

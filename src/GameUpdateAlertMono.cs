@@ -27,12 +27,10 @@ public class GameUpdateAlertMono : MonoBehaviour
     {
         GameObject obj = Resources.Load<GameObject>("Prefabs/Alert/GameUpdateAlert");
         obj = GameObject.Instantiate(obj) as GameObject;
-        GameUpdateAlertMono script = obj.GetComponent<GameUpdateAlertMono>();
-
-        Vector3 temp = obj.transform.localScale;
+        Vector3 scale = obj.transform.localScale;
         obj.transform.parent = FindObjectOfType<UIRoot>().gameObject.transform;
-        temp.x = temp.y = temp.z = 1f;
-        obj.transform.localScale = temp;
+        scale.x = scale.y = scale.z = 1f;
+        obj.transform.localScale = scale;
     }
 
 }

@@ -37,7 +37,7 @@ public class SystemMono : MonoBehaviour
     void Update()
     {
         // Forces a full collection every 30 frames.
-        if ((int)Time.frameCount % 30 == 0)
+        if (Time.frameCount % 30 == 0)
             System.GC.Collect();
         // Back/Escape is ignored while a scene is loading.
         if (LoadingMono.isLoading)
