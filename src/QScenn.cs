@@ -975,17 +975,17 @@ public class QCsvReader
 		// Characters before the first letter of the first header are dropped, so a leading
 		// byte-order mark or stray prefix does not break FindColumn("ID"). If the name has no
 		// letters at all, x reaches its length and the whole name becomes empty.
-		string tempS = (string)m_column[0];
-		char[] s = tempS.ToCharArray();
+		string firstColumn = (string)m_column[0];
+		char[] chars = firstColumn.ToCharArray();
 		int x = 0;
 		
-		for(x=0; x < s.Length; ++x){
-			if(char.IsLetter(s[x])){
+		for(x=0; x < chars.Length; ++x){
+			if(char.IsLetter(chars[x])){
 				break;
 			}
 		}
 		
-		m_column[0] = tempS.Remove(0, x);
+		m_column[0] = firstColumn.Remove(0, x);
 		
 		return true;
 	}
@@ -1037,7 +1037,7 @@ public class QCsvReader
 		
 		// An empty cell throws here just as it does for ints. The decimal point is read the same
 		// whatever the device locale.
-		return (float)Convert.ToDouble( ((string)arrayData[index]), System.Globalization.CultureInfo.InvariantCulture );;
+		return (float)Convert.ToDouble( ((string)arrayData[index]), System.Globalization.CultureInfo.InvariantCulture );
 	}
 	
 	public string GetDataByString(ArrayList arrayData, string nameColumn){
@@ -1105,19 +1105,19 @@ public class QDataGameElement
 		// to parse is logged and left as none, so the remaining slots still load.
 		data.elementTypes =new GAME_DATA_ARRAY[data.elementNum];
 		
-		string tempString=string.Empty;
+		string typeName=string.Empty;
 		for (int i =0;i<data.elementTypes.Length;i++)
 		{
 			//数据类型名称
 			GAME_DATA_ARRAY dataArray =GAME_DATA_ARRAY.none;
 			try
 			{
-				tempString=dataTable.GetDataByString(arrayData,"elementType"+ i);
-				dataArray =(GAME_DATA_ARRAY)Enum.Parse(typeof(GAME_DATA_ARRAY),tempString);
+				typeName=dataTable.GetDataByString(arrayData,"elementType"+ i);
+				dataArray =(GAME_DATA_ARRAY)Enum.Parse(typeof(GAME_DATA_ARRAY),typeName);
 			}
 			catch(Exception ex)
 			{
-				Debug.LogError(ex.Message+" QDataGameElement's ID = "+data.ID+" Type name is "+"elementType"+ i+" Type enum is "+tempString);
+				Debug.LogError(ex.Message+" QDataGameElement's ID = "+data.ID+" Type name is "+"elementType"+ i+" Type enum is "+typeName);
 			}
 			data.elementTypes[i]=dataArray;
 		}
@@ -1369,14 +1369,14 @@ public class QDataPassItem
         if (dataItem.isBlack)
         {
             //拿到颜色值
-            string[] tempColor = dataTable.GetDataByString(arrayData, "colors").Split('|');
-            dataItem.colors = new GameColor[tempColor.Length];
+            string[] colorIDs = dataTable.GetDataByString(arrayData, "colors").Split('|');
+            dataItem.colors = new GameColor[colorIDs.Length];
             //遍历所有颜色值
-            for (int i = 0; i < tempColor.Length; i++)
+            for (int i = 0; i < colorIDs.Length; i++)
             {
                 // Each colour ID must already exist in the colour table, so that table has to be
                 // loaded before the pass table.
-                dataItem.colors[i] = QGameDataMgr.Get.FindValue<GameColor>(GAME_DATA_TYPE.eGameColor, int.Parse(tempColor[i]));
+                dataItem.colors[i] = QGameDataMgr.Get.FindValue<GameColor>(GAME_DATA_TYPE.eGameColor, int.Parse(colorIDs[i]));
             }
 
         }
@@ -1397,25 +1397,25 @@ public class QDataPassItem
 			string strTypes1= dataTable.GetDataByString(arrayData,"toolIDs"+ (index+1));
 			string strNums1 = dataTable.GetDataByString(arrayData,"amounts"+ (index+1));
 			
-            DataPassAward awards = new DataPassAward();
+            DataPassAward award = new DataPassAward();
 			
-			string[] strs = strTypes1.Split('|');
-			string[] strs1 = strNums1.Split('|');
+			string[] typeNames = strTypes1.Split('|');
+			string[] numTexts = strNums1.Split('|');
 			
-			awards.types = new ITEM_TYPE[strs.Length];
-			awards.nums = new int[strs.Length];
+			award.types = new ITEM_TYPE[typeNames.Length];
+			award.nums = new int[typeNames.Length];
 			
-			for (int i = 0; i < strs.Length; i++) {
-				ITEM_TYPE type = (ITEM_TYPE)(Enum.Parse(typeof(ITEM_TYPE), strs[i]));
+			for (int i = 0; i < typeNames.Length; i++) {
+				ITEM_TYPE type = (ITEM_TYPE)(Enum.Parse(typeof(ITEM_TYPE), typeNames[i]));
 				// The amounts list must have at least as many entries as the types list, or
-				// indexing strs1 throws. Any extra amounts are ignored.
-				int num = int.Parse(strs1[i]);
+				// indexing numTexts throws. Any extra amounts are ignored.
+				int num = int.Parse(numTexts[i]);
 				
-				awards.types[i] = type;
-				awards.nums[i] = num;
+				award.types[i] = type;
+				award.nums[i] = num;
 			}
 			
-			dataItem.awards[index] = awards;
+			dataItem.awards[index] = award;
 		}
         return dataItem;
     }
